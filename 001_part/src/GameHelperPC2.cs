@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class GameHelperPC2
+public static class GameHelper
 {
 	/// <summary>
 	/// Returns the nearest non-null object whose collider center lies within max_distance,
@@ -172,5 +172,36 @@ public static class GameHelperPC2
 		// A default DateTime passes through unchanged, as an "unset" marker; other dates are
 		// floored to 11:00:00.
 		return date == default(DateTime) ? date : MathHelper.floor_to_time(date, DATE_REFRESH_HOUR, 0, 0);
+	}
+
+	/// <summary>
+	/// Calls action on host after delay seconds of game time (0: on the next frame).
+	/// </summary>
+	public static void wait_to_call(MonoBehaviour host, Action action, float delay = 0f)
+	{
+		host.StartCoroutine(wait_to_call_coroutine(action, delay));
+	}
+
+	private static IEnumerator wait_to_call_coroutine(Action action, float delay)
+	{
+		if (delay > 0f)
+		{
+			yield return new WaitForSeconds(delay);
+		}
+		else
+		{
+			yield return null;
+		}
+		action();
+	}
+
+	public static T get_random_entry<T>(IList<T> list)
+	{
+		return list == null || list.Count == 0 ? default(T) : list[UnityEngine.Random.Range(0, list.Count)];
+	}
+
+	public static void add_child_to_parent(Transform child, Transform parent)
+	{
+		child.parent = parent;
 	}
 }

@@ -997,10 +997,10 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		ProductIAPCurrencyPremium iap_premium = product as ProductIAPCurrencyPremium;
 		if(iap_premium != null)
 		{
-			// Variants from Variant101 upward are reported as starter packs. The gem count
+			// Variants from PackOne upward are reported as starter packs. The gem count
 			// subtracts the purchased amount, giving the balance before the purchase if it has
 			// already been credited.
-			if(iap_premium.ProductVariant >= ProductIAPCurrencyPremium.ProductVariantType.Variant101)
+			if(iap_premium.ProductVariant >= ProductIAPCurrencyPremium.Variant.PackOne)
 			{
 				additional_data[GEMS_DATA_KEY] = (MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.CurrencyPremium) - iap_premium.Amount).ToString();
 				track_event(new MetricEventData("PurchaseStarterPack", SUBTYPE_1_SHOP, additional_data));

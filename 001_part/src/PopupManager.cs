@@ -91,7 +91,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	/// Only Tapjoy and VideoProvider start a redirect; any other destination drops the requester so
 	/// no later callback reaches it.
 	/// </summary>
-	public void web_redirect(UIBase requester, WebRedirectDestination destination, WebRedirectSource source)
+	public void web_redirect(UIBase requester, WebRedirectDestination destination, WebRedirectSource source, Dictionary<string, string> additional_parameters = null)
 	{
 		m_web_redirect_requester = requester;
 		GameHelper.LastWebRedirectDestination = destination;
@@ -110,6 +110,11 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		}
 	}
 	
+	public PopupBase get_top_popup()
+	{
+		return m_popup_stack.Count > 0 ? m_popup_stack[m_popup_stack.Count - 1] : null;
+	}
+
 	public void show_pending_popups()
 	{
 		// Skipped while any popup or tutorial is active; each dismissal calls this again, so the

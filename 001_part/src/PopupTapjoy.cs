@@ -55,7 +55,7 @@ public class PopupTapjoy : PopupBase
 	{
 		dismiss();
 		// Recorded before the redirect so the offer-wall result can be attributed to this popup.
-		GameHelperPC2.LastClickedBeforeOfferwall = TapjoyEntrySource.TapjoySalePopup;
+		GameHelper.LastClickedBeforeOfferwall = TapjoyEntrySource.TapjoySalePopup;
 
 		Dictionary<string, string> additional_parameters = new Dictionary<string, string>();
 		additional_parameters["Source"] = TapjoyEntrySource.TapjoySalePopup.ToString();

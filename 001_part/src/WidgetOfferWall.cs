@@ -10,7 +10,7 @@ public class WidgetOfferWall : UIBase
 
 	public void on_free_currency_limited_click()
 	{
-		GameHelperPC2.LastClickedBeforeOfferwall = TapjoyEntrySource.MachineScreen;
+		GameHelper.LastClickedBeforeOfferwall = TapjoyEntrySource.MachineScreen;
 		Dictionary<string, string> additional_parameters = new Dictionary<string, string>();
 		additional_parameters["Source"] = TapjoyEntrySource.MachineScreen.ToString();
 		MonoBehaviourSingleton<PopupManager>.Instance.web_redirect(this, WebRedirectDestination.Tapjoy, WebRedirectSource.FreeCurrencyLimited, additional_parameters);

@@ -1,0 +1,11 @@
+public enum AcquisitionType {
+  ClawGrab,
+  PrizeWheel,
+  MissionReward,
+  PowerRandomAcquisition,
+  PowerTornado,
+  PowerExplosion,
+  PowerLightning,
+  BoostMagnetClaw,
+  MysteryReward
+}

@@ -1,0 +1,7 @@
+public enum BoostType {
+  None = -1,
+  Invalid = None,
+  ResourceMultiplier,
+  MagnetClaw,
+  FastRope
+}

@@ -1,0 +1,6 @@
+public enum CapsuleType {
+  Resource,
+  Boost,
+  Claw,
+  MysteryReward
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class Claw {
+  public EffectMagnet EffectMagnet { get; private set; }
+  public ClawGripDetector GripDetector { get; private set; }
+}

@@ -1,0 +1,5 @@
+public enum ClawState {
+  Opening,
+  WaitingForReturn,
+  ObjectLostOnReturn
+}

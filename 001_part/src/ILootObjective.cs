@@ -1,0 +1,5 @@
+using System;
+
+public interface ILootObjective {
+  bool is_target(LootBase loot);
+}

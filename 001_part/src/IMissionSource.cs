@@ -1,0 +1,5 @@
+using System;
+
+public interface IMissionSource {
+  void apply_mission_source_type();
+}

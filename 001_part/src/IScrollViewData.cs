@@ -1,0 +1,7 @@
+public interface IScrollViewData {
+  ResourceID WidgetID { get; }
+  string DisplayName { get; }
+  bool BestDeal { get; }
+  bool MostPopular { get; }
+  string IconName { get; }
+}

@@ -1,0 +1,4 @@
+public interface ISortable {
+  int SortWeight { get; }
+  string ObjectName { get; }
+}

@@ -1,0 +1,3 @@
+public interface IWeightedObject {
+  int Weight { get; }
+}

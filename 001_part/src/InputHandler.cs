@@ -1,0 +1,5 @@
+using System;
+
+public static class InputHandler {
+  public static event Action<InputEventData> on_input_event;
+}

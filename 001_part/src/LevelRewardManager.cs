@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LevelRewardManager : MonoBehaviourSingleton<LevelRewardManager> {
+  private void Awake() {
+    Instance = this;
+  }
+
+  public void on_setup() { // GAP
+  }
+}

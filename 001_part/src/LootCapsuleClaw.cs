@@ -1,0 +1,5 @@
+public class LootCapsuleClaw : LootCapsule {
+  protected virtual ClawSaveData ClawSaveData { // GAP
+    get { return null; }
+  }
+}

@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+public class LootPrize : LootBase {
+  public static event Action<LootPrize, int> on_prizes_sold_event;
+
+  [SerializeField]
+  private PrizeRarity m_rarity;
+  [SerializeField]
+  private string m_object_name;
+  [SerializeField]
+  private MachineType m_machine_type;
+  [SerializeField]
+  private PlayerResourceChangeData m_sell_value;
+
+  public PrizeRarity Rarity {
+    get { return m_rarity; }
+  }
+
+  public string ObjectName {
+    get { return m_object_name; }
+  }
+
+  public int PrizeCount { get; private set; }
+
+  public MachineType MachineType {
+    get { return m_machine_type; }
+  }
+
+  public PlayerResourceChangeData SellValue {
+    get { return m_sell_value; }
+  }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LootPrizeWheelResource : LootBase {
+  [SerializeField]
+  private RewardResource m_acquisition_reward;
+
+  public RewardResource AcquisitionReward {
+    get { return m_acquisition_reward; }
+  }
+}

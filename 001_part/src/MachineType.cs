@@ -1,0 +1,4 @@
+public enum MachineType {
+  None = -1,
+  MachineCandyDLC
+}

@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+public class ObjectiveGeneratorBaseComponent : MonoBehaviour {
+  public ObjectiveGeneratorBase Generator { get; protected set; }
+}

@@ -1,0 +1,4 @@
+public enum PC2AssetBundle {
+  Invalid = -1,
+  StarryNileAssetBundle
+}

@@ -1,0 +1,8 @@
+public enum PlayerResourceType {
+  Invalid = -1,
+  CurrencyLimited,
+  CurrencyPrimary,
+  CurrencyPremium,
+  XP,
+  PrizeWheelSpin
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+public class PopupConfirmation : PopupBase {
+  public static event Action<string, string> editor_on_popup_confirmation_confirm_event;
+  public static event Action<string, string> editor_on_popup_confirmation_decline_event;
+
+  [SerializeField] private UILabel m_label_title;
+  [SerializeField] private UILabel m_label_message;
+
+  public void show(string title, string message) {
+    if (m_label_title != null) {
+      m_label_title.text = title;
+    }
+    if (m_label_message != null) {
+      m_label_message.text = message;
+    }
+    show();
+  }
+}

@@ -1,0 +1,7 @@
+public class PopupLevelUp : PopupBase {
+  public static bool Pending { get; set; }
+
+  public static bool show_if_pending() { // GAP
+    return false;
+  }
+}

@@ -1,0 +1,2 @@
+public class PopupQuit : PopupBase {
+}

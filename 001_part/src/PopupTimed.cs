@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PopupTimed : PopupBase {
+  [SerializeField] protected ParticleSystem[] m_particle_systems = new ParticleSystem[0];
+}

@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+public class RewardGeneratorBaseComponent : MonoBehaviour {
+  public RewardGeneratorBase Generator { get; protected set; }
+}

@@ -1,0 +1,5 @@
+using System;
+
+public class RewardLoot : RewardBase {
+  public string LootID { get; private set; }
+}

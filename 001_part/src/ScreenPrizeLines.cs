@@ -1,0 +1,3 @@
+public class ScreenPrizeLines : ScreenBase {
+  public MachineType MachineType { get; private set; }
+}

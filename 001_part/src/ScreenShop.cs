@@ -1,0 +1,7 @@
+public class ScreenShop : ScreenBase {
+  public ShopDisplay CurrentDisplay { get; private set; }
+
+  public void show(ShopDisplay display) { // GAP
+    CurrentDisplay = display;
+  }
+}

@@ -1,0 +1,8 @@
+public enum SpawnSource {
+  Normal,
+  ClawBonus,
+  PrizeLineProc,
+  MissionAction,
+  MissionAssistance,
+  Tutorial
+}

@@ -1,0 +1,2 @@
+public class TutorialCapsuleUnlock01 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialFreePrizeWheelSpin00 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialHUDBottomGrab00 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialHUDBottomGrab01 : TutorialBase {
+}

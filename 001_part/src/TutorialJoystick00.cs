@@ -1,0 +1,2 @@
+public class TutorialJoystick00 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialJoystick01 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialScreenMachine00 : TutorialBase {
+}

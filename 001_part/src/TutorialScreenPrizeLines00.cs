@@ -1,0 +1,2 @@
+public class TutorialScreenPrizeLines00 : TutorialBase {
+}

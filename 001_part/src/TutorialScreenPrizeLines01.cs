@@ -1,0 +1,2 @@
+public class TutorialScreenPrizeLines01 : TutorialBase {
+}

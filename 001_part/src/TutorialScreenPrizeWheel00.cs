@@ -1,0 +1,2 @@
+public class TutorialScreenPrizeWheel00 : TutorialBase {
+}

@@ -1,0 +1,2 @@
+public class TutorialToastPrizeLine00 : TutorialBase {
+}

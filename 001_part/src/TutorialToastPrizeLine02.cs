@@ -1,0 +1,2 @@
+public class TutorialToastPrizeLine02 : TutorialBase {
+}

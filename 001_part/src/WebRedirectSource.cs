@@ -1,0 +1,5 @@
+public enum WebRedirectSource {
+  FreeCurrencyLimited,
+  FreeCurrencyPremium,
+  CapsuleMysteryReward
+}

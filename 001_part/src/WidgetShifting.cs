@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class WidgetShifting : MonoBehaviour {
+  public int Index { get; private set; }
+}
