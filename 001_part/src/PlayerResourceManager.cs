@@ -1,33 +1,69 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// The player's wallet: the PlayerResource components below this object, one per resource type.
+/// </summary>
 public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManager> {
   public static event Action<PlayerResourceType, int> on_resource_remove_failed_event;
+
+  private Dictionary<PlayerResourceType, PlayerResource> m_resources = new Dictionary<PlayerResourceType, PlayerResource>();
 
   private void Awake() {
     Instance = this;
   }
 
-  public int get_amount(PlayerResourceType type) { // GAP
-    return 0;
+  public int get_amount(PlayerResourceType type) {
+    PlayerResource resource;
+    return m_resources.TryGetValue(type, out resource) ? resource.Amount : 0;
   }
 
-  public bool has_amount(PlayerResourceChangeData data) { // GAP
-    return false;
+  public bool has_amount(PlayerResourceChangeData data) {
+    return get_amount(data.ResourceType) >= data.ChangeAmount;
   }
 
-  public void add_amount(PlayerResourceType type, int amount, PlayerResourceSource source) { // GAP
+  /// <summary>
+  /// A removal the amount cannot cover is refused: nothing changes and on_resource_remove_failed_event is raised.
+  /// </summary>
+  public void add_amount(PlayerResourceType type, int amount, PlayerResourceSource source) {
+    PlayerResource resource;
+    if (!m_resources.TryGetValue(type, out resource)) {
+      Debug.LogWarning("PlayerResourceManager: no resource " + type);
+      return;
+    }
+
+    if (resource.Amount + amount < 0) {
+      if (on_resource_remove_failed_event != null) {
+        on_resource_remove_failed_event(type, amount);
+      }
+      return;
+    }
+
+    resource.add_amount(amount, source);
   }
 
-  public void add_amount(PlayerResourceChangeData data, PlayerResourceSource source) { // GAP
+  public void add_amount(PlayerResourceChangeData data, PlayerResourceSource source) {
+    add_amount(data.ResourceType, data.ChangeAmount, source);
   }
 
-  public void on_setup() { // GAP
+  public void on_setup() {
+    m_resources.Clear();
+    foreach (PlayerResource resource in GetComponentsInChildren<PlayerResource>(true)) {
+      m_resources[resource.ResourceType] = resource;
+      resource.on_setup();
+    }
   }
 
-  public void load() { // GAP
+  public void load() {
+    foreach (PlayerResource resource in m_resources.Values) {
+      resource.load();
+    }
   }
 
-  public void save() { // GAP
+  public void save() {
+    foreach (PlayerResource resource in m_resources.Values) {
+      resource.save();
+    }
   }
 }
