@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 
+// Asks a yes/no question; in the editor it stands in for the ad and offer-wall providers.
 public class PopupConfirmation : PopupBase {
   public static event Action<string, string> editor_on_popup_confirmation_confirm_event;
   public static event Action<string, string> editor_on_popup_confirmation_decline_event;
@@ -9,12 +10,30 @@ public class PopupConfirmation : PopupBase {
   [SerializeField] private UILabel m_label_message;
 
   public void show(string title, string message) {
-    if (m_label_title != null) {
-      m_label_title.text = title;
-    }
-    if (m_label_message != null) {
-      m_label_message.text = message;
-    }
+    m_label_title.text = title;
+    m_label_message.text = message;
     show();
+  }
+
+  public void on_confirm_click() {
+    dismiss();
+    if (editor_on_popup_confirmation_confirm_event != null) {
+      editor_on_popup_confirmation_confirm_event(m_label_title.text, m_label_message.text);
+    }
+  }
+
+  public void on_decline_click() {
+    dismiss();
+    if (editor_on_popup_confirmation_decline_event != null) {
+      editor_on_popup_confirmation_decline_event(m_label_title.text, m_label_message.text);
+    }
+  }
+
+  public override bool navigate_backwards() {
+    if (!base.navigate_backwards()) {
+      return false;
+    }
+    on_decline_click();
+    return true;
   }
 }

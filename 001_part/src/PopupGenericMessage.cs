@@ -5,12 +5,8 @@ public class PopupGenericMessage : PopupBase {
   [SerializeField] private UILabel m_label_message;
 
   public void show(string title, string message) {
-    if (m_label_title != null) {
-      m_label_title.text = title;
-    }
-    if (m_label_message != null) {
-      m_label_message.text = message;
-    }
+    m_label_title.text = title;
+    m_label_message.text = message;
     show();
   }
 }

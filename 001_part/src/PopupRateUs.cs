@@ -5,7 +5,18 @@ public class PopupRateUs : PopupBase {
 
   public static bool Pending { get; set; }
 
-  public static bool show_if_pending() { // GAP
-    return false;
+  public static bool show_if_pending() {
+    if (!show_when_free<PopupRateUs>(Pending)) {
+      return false;
+    }
+    Pending = false;
+    return true;
+  }
+
+  public void on_rate_click() {
+    if (on_rate_us_clicked_event != null) {
+      on_rate_us_clicked_event();
+    }
+    dismiss();
   }
 }

@@ -1,7 +1,12 @@
 public class PopupSaleCurrencyPremium : PopupBase {
   public static bool Pending { get; set; }
 
-  public static bool show_if_pending() { // GAP
-    return false;
+  // Only offered while the sale it announces is running.
+  public static bool show_if_pending() {
+    if (!show_when_free<PopupSaleCurrencyPremium>(Pending && IAPHelper.IsSaleActive)) {
+      return false;
+    }
+    Pending = false;
+    return true;
   }
 }

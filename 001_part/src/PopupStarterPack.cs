@@ -5,7 +5,15 @@ public class PopupStarterPack : PopupBase {
 
   public static bool Pending { get; set; }
 
-  public static bool show_if_pending() { // GAP
-    return false;
+  // Only offered while the starter pack can still be bought.
+  public static bool show_if_pending() {
+    if (!show_when_free<PopupStarterPack>(Pending && StarterPack.Instance.is_active())) {
+      return false;
+    }
+    Pending = false;
+    if (on_popup_starter_pack_shown_from_pending_event != null) {
+      on_popup_starter_pack_shown_from_pending_event();
+    }
+    return true;
   }
 }
