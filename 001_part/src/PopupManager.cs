@@ -188,7 +188,9 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		PopupPlayerResourceOffer.show_if_pending();
 		PopupFacebookShare.show_if_pending();
 		PopupRateUs.show_if_pending();
-
+		PopupTapjoy.check_status();
+		PopupTapjoy.show_if_pending();
+		PopupXPromo.show_if_pending();
 		
 		m_pending_popups_coroutine_active = false;
 	}

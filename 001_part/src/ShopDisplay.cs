@@ -1,3 +1,5 @@
 public enum ShopDisplay {
-  Boosts
+  Boosts,
+  CurrencyLimited,
+  CurrencyPremium
 }

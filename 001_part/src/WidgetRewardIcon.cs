@@ -1,5 +1,6 @@
 using UnityEngine;
 
+// Shows a reward: its description goes to the given label.
 public class WidgetRewardIcon : MonoBehaviour {
   public class Options {
     public RewardBase reward;
@@ -7,6 +8,9 @@ public class WidgetRewardIcon : MonoBehaviour {
     public UILabel label;
   }
 
-  public void popuplate(Options options) { // GAP
+  public void popuplate(Options options) {
+    if (options.label != null && options.reward != null) {
+      options.label.text = options.reward.ToString();
+    }
   }
 }
