@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class PopupTests
+{
+  private static PopupManager Popups { get { return MonoBehaviourSingleton<PopupManager>.Instance; } }
+
+  private static void start(float seconds = 2f)
+  {
+    PopupLevelUp.Pending = PopupLoginReward.Pending = PopupRateUs.Pending = PopupSaleCurrencyPremium.Pending = false;
+    PopupMachineComplete.Pending = PopupTapjoy.Pending = PopupXPromo.Pending = false;
+    GameRun.start(seconds);
+  }
+
+  private static float background_alpha()
+  {
+    return GameObject.Find("UI/FadedBackground/Sprite").GetComponent<UISprite>().alpha;
+  }
+
+  [Fact]
+  public void pending_pass_shows_queued_popups_one_at_a_time_in_order()
+  {
+    start();
+    Host.send("PopupManager", "on_level_change_listener", "2");
+    Host.send("PopupManager", "on_login_reward_listener", null);
+    Host.run(0.5f);
+    Assert.IsType<PopupLevelUp>(Popups.get_top_popup());
+    Host.send("UI/Popups/PopupLevelUp", "on_close_click", null);
+    Assert.IsType<PopupLoginReward>(Popups.get_top_popup());
+    // The level-up dismissal queued the rate-us prompt; it follows the login reward.
+    Host.send("UI/Popups/PopupLoginReward", "on_close_click", null);
+    Assert.IsType<PopupRateUs>(Popups.get_top_popup());
+    Host.send("UI/Popups/PopupRateUs", "on_close_click", null);
+    Assert.Null(Popups.get_top_popup());
+  }
+
+  [Fact]
+  public void stack_background_input_and_dismiss_all()
+  {
+    start();
+    Assert.Equal(0f, background_alpha());
+    PopupGenericMessage message = Popups.get<PopupGenericMessage>();
+    message.show("a", "b");
+    message.show("a", "c");
+    Host.run(0.5f);
+    Assert.Equal(1f, background_alpha());
+    UIButton button = message.GetComponentInChildren<UIButton>(true);
+    Popups.toggle_input_top_popup(message, false);
+    Assert.False(button.isEnabled);
+    Popups.navigate_backwards();
+    Assert.Same(message, Popups.get_top_popup());
+    Popups.toggle_input_top_popup(message, true);
+    Assert.True(button.isEnabled);
+    // Shown twice, it takes one slot: one step back empties the stack and the background fades.
+    Popups.navigate_backwards();
+    Host.run(0.5f);
+    Assert.Null(Popups.get_top_popup());
+    Assert.Equal(0f, background_alpha());
+
+    // dismiss_all stops at a popup that refuses to go back (the timed machine-complete popup turns its input off).
+    bool completed = false;
+    message.show("a", "b");
+    Popups.get<PopupMachineComplete>().show();
+    Popups.dismiss_all(() => completed = true);
+    Host.run(0.5f);
+    Assert.IsType<PopupMachineComplete>(Popups.get_top_popup());
+    Assert.False(completed);
+    // It plays out and leaves by itself; the popup below stays.
+    Host.run(3f);
+    Assert.Same(message, Popups.get_top_popup());
+    Popups.dismiss_all(() => completed = true);
+    Host.run(0.5f);
+    Assert.True(completed);
+    Assert.Null(Popups.get_top_popup());
+  }
+
+  [Fact]
+  public void sale_popup_is_shown_once_per_sale()
+  {
+    string offers = Path.Combine(Path.GetTempPath(), "popup_sale_offers.json");
+    File.WriteAllText(offers, "{\"offers\":[],\"sales\":[{\"name\":\"Sale\",\"start\":\"2000-01-01T00:00:00Z\",\"end\":\"2100-01-01T00:00:00Z\",\"offers\":[]}]}");
+    string original = IAPManager.OffersFile;
+    IAPManager.OffersFile = offers;
+    try {
+      start(3f);
+      Assert.IsType<PopupSaleCurrencyPremium>(Popups.get_top_popup());
+      Popups.navigate_backwards();
+      Assert.Null(Popups.get_top_popup());
+      Assert.True(SaveSystem.get_bool("PopupManager::PopupSaleCurrencyPremiumViewed", false));
+      // The same sale announced again is not queued: it was viewed.
+      typeof(PopupManager).GetMethod("on_active_sale_changed_listener", BindingFlags.Instance | BindingFlags.NonPublic)
+        .Invoke(Popups, new object[] { null, IAPManager.Instance.ActiveSale });
+      Assert.False(PopupSaleCurrencyPremium.Pending);
+    } finally {
+      IAPManager.OffersFile = original;
+    }
+  }
+}
