@@ -1,4 +1,5 @@
 public enum BoostActivationType {
   Shop,
-  ClawBonus
+  ClawBonus,
+  Capsule
 }

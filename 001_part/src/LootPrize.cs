@@ -11,6 +11,8 @@ public class LootPrize : LootBase {
   [SerializeField]
   private MachineType m_machine_type;
   [SerializeField]
+  private PrizeLineType m_prize_line_type;
+  [SerializeField]
   private PlayerResourceChangeData m_sell_value;
 
   public PrizeRarity Rarity {
@@ -21,13 +23,32 @@ public class LootPrize : LootBase {
     get { return m_object_name; }
   }
 
+  /// <summary>
+  /// How many of this prize the player holds.
+  /// </summary>
   public int PrizeCount { get; private set; }
 
   public MachineType MachineType {
     get { return m_machine_type; }
   }
 
+  public PrizeLineType PrizeLineType {
+    get { return m_prize_line_type; }
+  }
+
   public PlayerResourceChangeData SellValue {
     get { return m_sell_value; }
+  }
+
+  public void save(string save_key) {
+    SaveSystem.set_int(save_key + UniqueID, PrizeCount);
+  }
+
+  public void load(string save_key) {
+    PrizeCount = SaveSystem.get_int(save_key + UniqueID, 0);
+  }
+
+  protected override void grant() {
+    PrizeCount++;
   }
 }

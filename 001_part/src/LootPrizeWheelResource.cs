@@ -7,4 +7,8 @@ public class LootPrizeWheelResource : LootBase {
   public RewardResource AcquisitionReward {
     get { return m_acquisition_reward; }
   }
+
+  protected override void grant() {
+    m_acquisition_reward.activate();
+  }
 }

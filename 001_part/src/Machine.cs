@@ -8,7 +8,9 @@ public class Machine {
   [SerializeField]
   private string m_display_name;
   [SerializeField]
-  private string m_dlc_bundle_id;
+  private int m_unlock_level;
+  [SerializeField]
+  private PC2AssetBundle m_asset_bundle = PC2AssetBundle.Invalid;
   [SerializeField]
   private PlayerResourceChangeData m_grab_attempt_cost;
 
@@ -20,16 +22,21 @@ public class Machine {
     get { return m_display_name; }
   }
 
-  public bool Unlocked { // GAP
-    get { return false; }
+  public int UnlockLevel {
+    get { return m_unlock_level; }
   }
 
-  public bool IsAvailableOnDisk { // GAP
-    get { return false; }
+  public bool Unlocked {
+    get { return MonoBehaviourSingleton<Player>.Instance.Level >= m_unlock_level; }
+  }
+
+  // A machine without a bundle ships with the game; a DLC machine is on disk once its bundle is cached.
+  public bool IsAvailableOnDisk {
+    get { return string.IsNullOrEmpty(DLCBundleID) || DownloadManager.Instance.cached_bundle_ids.Contains(DLCBundleID); }
   }
 
   public string DLCBundleID {
-    get { return m_dlc_bundle_id; }
+    get { return AssetBundleHelper.get_asset_bundle_id(m_asset_bundle); }
   }
 
   public PlayerResourceChangeData GrabAttemptCost {

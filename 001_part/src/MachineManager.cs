@@ -20,12 +20,30 @@ public class MachineManager : MonoBehaviourSingleton<MachineManager> {
 
   private void Awake() {
     Instance = this;
+    // A new game has no machine set up yet.
+    CurrentMachine = null;
   }
 
-  public Machine get_max_unlocked_machine(int level) { // GAP
-    return null;
+  /// <summary>
+  /// The machine with the highest unlock level at or below level; null if none is unlocked.
+  /// </summary>
+  public Machine get_max_unlocked_machine(int level) {
+    Machine max_machine = null;
+
+    foreach (Machine machine in m_machines) {
+      if (machine.UnlockLevel <= level && (max_machine == null || machine.UnlockLevel >= max_machine.UnlockLevel)) {
+        max_machine = machine;
+      }
+    }
+
+    return max_machine;
   }
 
-  public void set_current_machine(MachineType type) { // GAP
+  public void set_current_machine(MachineType type) {
+    CurrentMachine = m_machines.Find(x => x.MachineType == type);
+
+    if (on_machine_set_event != null) {
+      on_machine_set_event(type);
+    }
   }
 }

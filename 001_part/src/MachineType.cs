@@ -1,4 +1,6 @@
 public enum MachineType {
   None = -1,
+  MachineArcade,
+  MachineJungle,
   MachineCandyDLC
 }

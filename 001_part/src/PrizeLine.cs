@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
@@ -12,6 +13,9 @@ public class PrizeLine {
   [SerializeField]
   private string m_display_name;
 
+  /// <summary>
+  /// Times the line has been completed: the fewest held of any of its prizes.
+  /// </summary>
   public int Level { get; private set; }
 
   public MachineType MachineType {
@@ -24,5 +28,32 @@ public class PrizeLine {
 
   public string DisplayName {
     get { return m_display_name; }
+  }
+
+  /// <summary>
+  /// Raises the level when every prize of the line is held once more; true if it did.
+  /// </summary>
+  public bool update_level(AcquisitionType acquisition_type) {
+    List<LootPrize> prizes = MonoBehaviourSingleton<PrizeManager>.Instance.get_prizes(m_machine_type, m_prize_line_type, SortType.DisplayName);
+
+    if (prizes.Count == 0 || prizes.Exists(x => x.PrizeCount <= Level)) {
+      return false;
+    }
+
+    Level++;
+
+    if (on_prize_line_complete_event != null) {
+      on_prize_line_complete_event(this, acquisition_type);
+    }
+
+    return true;
+  }
+
+  public void save(string save_key) {
+    SaveSystem.set_int(save_key + m_machine_type + "::" + m_prize_line_type, Level);
+  }
+
+  public void load(string save_key) {
+    Level = SaveSystem.get_int(save_key + m_machine_type + "::" + m_prize_line_type, 0);
   }
 }

@@ -1,2 +1,5 @@
 public enum PrizeLineType {
+  Line1,
+  Line2,
+  Line3
 }
