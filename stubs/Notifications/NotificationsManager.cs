@@ -1,4 +1,5 @@
 // Stand-in for the local-notifications plug-in: schedules the registered notifications on pause, cancels them on resume and delivers those whose time has passed.
+// The device's clock is this machine's clock plus the game time the host ran while the app was in the background.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,6 +9,7 @@ public class NotificationsManager : MonoBehaviour {
 
   private readonly List<Notification> m_registered = new List<Notification>();
   private bool m_enabled = true;
+  private float m_paused_at;
 
   public static NotificationsManager Instance {
     get {
@@ -41,6 +43,7 @@ public class NotificationsManager : MonoBehaviour {
 
   public void OnApplicationPause(bool paused) {
     if (paused) {
+      m_paused_at = Time.time;
       schedule_all();
     } else {
       deliver_due();
@@ -65,8 +68,9 @@ public class NotificationsManager : MonoBehaviour {
 
   private void deliver_due() {
     List<Notification> due = new List<Notification>();
+    DateTime now = DateTime.UtcNow.AddSeconds(Time.time - m_paused_at);
     foreach ((Notification notification, DateTime fire_time) in Scheduled) {
-      if (notification != null && fire_time.ToUniversalTime() <= DateTime.UtcNow) {
+      if (notification != null && fire_time.ToUniversalTime() <= now) {
         due.Add(notification);
       }
     }
