@@ -1,5 +1,10 @@
 public enum ClawState {
+  Idle,
   Opening,
+  Lowering,
+  Closing,
+  Raising,
   WaitingForReturn,
-  ObjectLostOnReturn
+  ObjectLostOnReturn,
+  Releasing
 }

@@ -1,17 +1,24 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PowerManager : MonoBehaviourSingleton<PowerManager> {
-  public PowerBase get_power(PowerType type) { // GAP
-    return null;
+  private List<PowerBase> m_powers = new List<PowerBase>();
+
+  public PowerBase get_power(PowerType type) {
+    return m_powers.Find(x => x.PowerType == type);
   }
 
-  public void on_setup() { // GAP
+  public void on_setup() {
+    m_powers.AddRange(GetComponentsInChildren<PowerBase>());
   }
 
-  public void load() { // GAP
+  /// <summary>
+  /// A power runs only within a session: the objects it had taken are saved as the machine's objects.
+  /// </summary>
+  public void load() {
   }
 
-  public void save() { // GAP
+  public void save() {
   }
 }

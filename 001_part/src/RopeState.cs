@@ -1,3 +1,7 @@
 public enum RopeState {
-  WaitingAtBin
+  WaitingAtBin,
+  MovingToTarget,
+  Lowering,
+  Raising,
+  ReturningToBin
 }
