@@ -67,4 +67,24 @@ public class ClawTests
     Assert.Equal(1, claw.Level);
     Assert.False(claw.CanUpgrade);
   }
+
+  [Fact]
+  public void owned_and_equipped_claws_survive_a_restart()
+  {
+    GameRun.start();
+    ClawInventory.Instance.add_claw(make_claw(1, 4));
+    ClawInventory.Instance.add_claw(make_claw(0, 2, 3, 6));
+    List<ClawSaveData> equipped = new List<ClawSaveData>();
+    ClawInventory.on_claw_equiped_event += (current, previous) => equipped.Add(previous);
+    ClawInventory.Instance.equip(1);
+    ClawInventory.Instance.sell(1);
+    Host.quit();
+
+    GameRun.start(1f, fresh: false);
+    ClawInventory inventory = ClawInventory.Instance;
+    Assert.Equal(2, inventory.Claws.Count);
+    Assert.Same(inventory.Claws[1], inventory.EquippedClaw);
+    Assert.Equal("PowerTornado: 0 / 2, PowerSpawnUncommonLoot: 3 / 6", string.Join(", ", inventory.EquippedClaw.Attributes));
+    Assert.Single(equipped);
+  }
 }
