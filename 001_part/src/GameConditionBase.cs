@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 
-public class GameConditionBase : MonoBehaviour {
-  public virtual bool evaluate() { // GAP
-    return false;
-  }
+// A condition component on a LinearMissionGenerator: the generator stays inactive while it fails.
+public abstract class GameConditionBase : MonoBehaviour {
+  public abstract bool evaluate();
 }

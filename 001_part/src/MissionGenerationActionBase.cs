@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class MissionGenerationActionBase : MonoBehaviour {
-  public virtual void activate() { // GAP
-  }
+// An action component on a LinearMissionGenerator, run each time it generates a mission.
+public abstract class MissionGenerationActionBase : MonoBehaviour {
+  public abstract void activate();
 }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
 
-public class ObjectiveGeneratorBaseComponent : MonoBehaviour {
-  public ObjectiveGeneratorBase Generator { get; protected set; }
+public abstract class ObjectiveGeneratorBaseComponent : MonoBehaviour {
+  public abstract ObjectiveGeneratorBase Generator { get; }
 }

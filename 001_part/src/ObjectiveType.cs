@@ -1,2 +1,3 @@
 public enum ObjectiveType {
+  AcquireLoot
 }

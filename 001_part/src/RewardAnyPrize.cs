@@ -1,4 +1,7 @@
 using System;
 
+[Serializable]
 public class RewardAnyPrize : RewardBase {
+  public override void activate() { // GAP
+  }
 }

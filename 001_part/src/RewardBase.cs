@@ -1,9 +1,13 @@
 using System;
 
 public abstract class RewardBase {
-  public virtual void activate() { // GAP
+  public abstract void activate();
+
+  // The kind is saved so LoadHelper can rebuild it.
+  public virtual void save(string save_key) {
+    SaveSystem.set_string(save_key + "Type", GetType().Name);
   }
 
-  public virtual void save(string save_key) { // GAP
+  public virtual void load(string save_key) {
   }
 }

@@ -1,9 +1,14 @@
 using System;
+using UnityEngine;
 
+[Serializable]
 public abstract class RewardGeneratorBase : IUtilityObject {
-  public float Utility { get; protected set; }
+  [SerializeField] private float m_utility = 1.0f;
 
-  public virtual RewardBase generate(float difficulty) { // GAP
-    return null;
+  public float Utility {
+    get { return m_utility; }
   }
+
+  // difficulty scales the reward: 1 is the plain reward.
+  public abstract RewardBase generate(float difficulty);
 }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
 
-public class RewardGeneratorBaseComponent : MonoBehaviour {
-  public RewardGeneratorBase Generator { get; protected set; }
+public abstract class RewardGeneratorBaseComponent : MonoBehaviour {
+  public abstract RewardGeneratorBase Generator { get; }
 }

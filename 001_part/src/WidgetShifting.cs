@@ -1,5 +1,10 @@
 using UnityEngine;
 
+// A widget's place in its list: lower indices come first.
 public class WidgetShifting : MonoBehaviour {
-  public int Index { get; private set; }
+  [SerializeField] private int m_index;
+
+  public int Index {
+    get { return m_index; }
+  }
 }
