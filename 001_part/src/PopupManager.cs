@@ -484,6 +484,11 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		show_pending_popups();
 	}
 	
+	private void on_boost_offer_available_listener(BoostOffer offer)
+	{
+		offer.view();
+	}
+
 	private void on_boost_offer_viewed_listener(BoostOffer offer)
 	{
 		if (PopupBoostOffer.is_accept_suppressed())
@@ -597,6 +602,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	
 	private void Start()
 	{
+		BoostManager.on_boost_offer_available_event += on_boost_offer_available_listener;
 		BoostOffer.on_boost_offer_viewed_event += on_boost_offer_viewed_listener;
 		GCVideoAds.on_video_aborted_event += on_video_aborted_listener;
 		GCVideoAds.on_video_completed_event += on_video_completed_listener;

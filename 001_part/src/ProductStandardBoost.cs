@@ -16,4 +16,23 @@ public class ProductStandardBoost : ProductBase {
   public PlayerResourceChangeData Price {
     get { return m_price; }
   }
+
+  /// <summary>
+  /// Spends the price and activates the boost for its shop duration; a price the player cannot
+  /// cover is refused by the resource manager and nothing is bought.
+  /// </summary>
+  public override void finalize_purchase() {
+    bool affordable = PlayerResourceManager.Instance.has_amount(m_price);
+    PlayerResourceManager.Instance.add_amount(m_price.ResourceType, -m_price.ChangeAmount, get_shop_source(m_price));
+    if (!affordable) {
+      return;
+    }
+
+    BoostManager.Instance.get_boost(m_boost_type).activate(BoostActivationType.Shop);
+    base.finalize_purchase();
+
+    if (on_boost_purchased_event != null) {
+      on_boost_purchased_event(this);
+    }
+  }
 }

@@ -1,10 +1,12 @@
 // Stand-in for the Unity engine: assets (Material, Texture, Texture2D, Sprite, AssetBundle) and WWW reading local files
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine {
   public class Material : Object {
     public Color color = Color.white;
+    private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
     public Material() {
     }
@@ -12,6 +14,16 @@ namespace UnityEngine {
     public Material(Material source) {
       name = source.name;
       color = source.color;
+      m_floats = new Dictionary<string, float>(source.m_floats);
+    }
+
+    public void SetFloat(string name, float value) {
+      m_floats[name] = value;
+    }
+
+    public float GetFloat(string name) {
+      float value;
+      return m_floats.TryGetValue(name, out value) ? value : 0f;
     }
   }
 
