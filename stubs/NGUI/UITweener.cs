@@ -34,14 +34,16 @@ public abstract class UITweener : MonoBehaviour {
   }
 
   private void Update() {
+    float delta = Time.deltaTime;
     if (!m_started) {
+      delta = 0f;
       m_started = true;
       m_start_time = Time.time + delay;
     }
     if (Time.time < m_start_time) {
       return;
     }
-    m_factor += amountPerDelta * Time.deltaTime;
+    m_factor += amountPerDelta * delta;
     if (style == Style.Loop && m_factor > 1f) {
       m_factor -= Mathf.Floor(m_factor);
     } else if (style == Style.PingPong && (m_factor > 1f || m_factor < 0f)) {
