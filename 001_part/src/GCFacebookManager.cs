@@ -257,6 +257,7 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         FB.Logout();
 
         StopCoroutine("load_app_requests_coroutine");
+        app_requests_started = false;
 
         m_current_user = null;
         m_friends.Clear();
@@ -295,6 +296,11 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
 
         GCFacebookFriend returnvalue  = new GCFacebookFriend(dict);
 
+        if (string.IsNullOrEmpty(returnvalue.Id))
+        {
+            return null;
+        }
+
         // Keeps a single GCFacebookFriend object per id. A later dictionary with the same id
         // returns the instance already stored instead of replacing it.
         if (m_friends.ContainsKey(returnvalue.Id))
@@ -303,11 +309,6 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         }
 
         m_friends.Add(returnvalue.Id, returnvalue);
-
-        if (string.IsNullOrEmpty(returnvalue.Id))
-        {
-            return null;
-        }
 
         return returnvalue;
     }
@@ -522,7 +523,7 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
                     {
                         url = url.Replace("https", "http");
                     }
-                    friend.Loader = new WWW(friend.PictureURL);
+                    friend.Loader = new WWW(url);
                     current_free_calls--;
                     continue;
                 }
@@ -663,12 +664,9 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         }
 
         // A new current user is queued for a picture the same way friends are.
-        if (!string.IsNullOrEmpty(m_current_user.PictureURL))
-        {
-            m_picture_queue.Add(m_current_user);
-            if (!picture_loader_running)
-                StartCoroutine("load_friend_pictures_coroutine");
-        }
+        m_picture_queue.Add(m_current_user);
+        if (!picture_loader_running)
+            StartCoroutine("load_friend_pictures_coroutine");
 
         // on_login_complete_event fires only once the user profile has loaded, not when FB.Login
         // returns. A failed or empty profile reply means it is never raised.
@@ -719,13 +717,11 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
                 on_friend_loaded_event(fb_user);
             }
 
-            if (!string.IsNullOrEmpty(fb_user.PictureURL))
-            {
-                m_picture_queue.Add(fb_user);
+            // Friends without a picture URL get the default picture from the loader.
+            m_picture_queue.Add(fb_user);
 
-                if (!picture_loader_running)
-                    StartCoroutine("load_friend_pictures_coroutine");
-            }
+            if (!picture_loader_running)
+                StartCoroutine("load_friend_pictures_coroutine");
         }
 
         if (on_friends_loaded_event != null)

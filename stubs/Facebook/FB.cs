@@ -1,4 +1,4 @@
-// Stand-in for the Facebook Unity SDK (6.x): sign-in, Graph queries, feed posts and app requests answered from a local profile file (FACEBOOK_PROFILE_FILE).
+// Stand-in for the Facebook Unity SDK (6.x): sign-in, Graph queries, feed posts and app requests (dialogs answering on the next frame) answered from a local profile file (FACEBOOK_PROFILE_FILE).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -118,30 +118,36 @@ public static class FB {
 
   public static void Feed(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "", string picture = "", string mediaSource = "", string actionName = "", string actionLink = "", string reference = "", Dictionary<string, string[]> properties = null, FacebookDelegate callback = null) {
     Debug.Log("FB: Feed " + linkName + " " + link);
-    if (!IsLoggedIn) {
-      answer(callback, null, "Not logged in");
-      return;
-    }
-    string id = (string)Profile["me"]["id"] + "_" + (Posts.Count + 1);
-    Posts.Add(new JsonObject { ["id"] = id, ["to"] = toId, ["link"] = link, ["name"] = linkName, ["caption"] = linkCaption, ["description"] = linkDescription, ["picture"] = picture });
-    answer(callback, new JsonObject { ["id"] = id }, null);
+    dialog(callback, () => {
+      string id = (string)Profile["me"]["id"] + "_" + (Posts.Count + 1);
+      Posts.Add(new JsonObject { ["id"] = id, ["to"] = toId, ["link"] = link, ["name"] = linkName, ["caption"] = linkCaption, ["description"] = linkDescription, ["picture"] = picture });
+      return new JsonObject { ["id"] = id };
+    });
   }
 
   public static void AppRequest(string message, Facebook.OGActionType actionType, string objectId, string filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback) {
     Debug.Log("FB: AppRequest " + title + ": " + message);
-    if (!IsLoggedIn) {
-      answer(callback, null, "Not logged in");
-      return;
-    }
-    IEnumerable<string> ids = list("friends").Select(f => (string)f?["id"]).Where(id => id != null && (excludeIds == null || !excludeIds.Contains(id)));
-    string[] recipients = ids.Take(maxRecipients ?? int.MaxValue).ToArray();
-    if (recipients.Length == 0) {
-      answer(callback, new JsonObject { ["cancelled"] = true }, null);
-      return;
-    }
-    string request_id = DateTime.UtcNow.Ticks.ToString();
-    SentRequests.Add(new JsonObject { ["request"] = request_id, ["to"] = new JsonArray(recipients.Select(r => (JsonNode)r).ToArray()), ["message"] = message, ["title"] = title, ["data"] = data });
-    answer(callback, new JsonObject { ["request"] = request_id, ["to"] = new JsonArray(recipients.Select(r => (JsonNode)r).ToArray()) }, null);
+    dialog(callback, () => {
+      IEnumerable<string> ids = list("friends").Select(f => (string)f?["id"]).Where(id => id != null && (excludeIds == null || !excludeIds.Contains(id)));
+      string[] recipients = ids.Take(maxRecipients ?? int.MaxValue).ToArray();
+      if (recipients.Length == 0) {
+        return new JsonObject { ["cancelled"] = true };
+      }
+      string request_id = DateTime.UtcNow.Ticks.ToString();
+      SentRequests.Add(new JsonObject { ["request"] = request_id, ["to"] = new JsonArray(recipients.Select(r => (JsonNode)r).ToArray()), ["message"] = message, ["title"] = title, ["data"] = data });
+      return new JsonObject { ["request"] = request_id, ["to"] = new JsonArray(recipients.Select(r => (JsonNode)r).ToArray()) };
+    });
+  }
+
+  // A dialog (feed post, app request) answers when it closes, on a later frame.
+  private static void dialog(FacebookDelegate callback, Func<JsonNode> result) {
+    ServiceHost.after(0f, () => {
+      if (IsLoggedIn) {
+        answer(callback, result(), null);
+      } else {
+        answer(callback, null, "Not logged in");
+      }
+    });
   }
 
   private static JsonObject Profile {
