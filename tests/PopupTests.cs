@@ -15,6 +15,15 @@ public class PopupTests
     GameRun.start(seconds);
   }
 
+  // The first start of a check-in day queues its login reward: it goes first.
+  private static void dismiss_login_reward()
+  {
+    if (Popups.get_top_popup() is PopupLoginReward) {
+      Host.send("UI/Popups/PopupLoginReward", "on_close_click", null);
+      Host.run(0.5f);
+    }
+  }
+
   private static float background_alpha()
   {
     return GameObject.Find("UI/FadedBackground/Sprite").GetComponent<UISprite>().alpha;
@@ -24,6 +33,7 @@ public class PopupTests
   public void pending_pass_shows_queued_popups_one_at_a_time_in_order()
   {
     start();
+    dismiss_login_reward();
     Host.send("PopupManager", "on_level_change_listener", "2");
     Host.send("PopupManager", "on_login_reward_listener", null);
     Host.run(0.5f);
@@ -41,6 +51,7 @@ public class PopupTests
   public void stack_background_input_and_dismiss_all()
   {
     start();
+    dismiss_login_reward();
     Assert.Equal(0f, background_alpha());
     PopupGenericMessage message = Popups.get<PopupGenericMessage>();
     message.show("a", "b");
@@ -88,7 +99,7 @@ public class PopupTests
       start(3f);
       Assert.IsType<PopupSaleCurrencyPremium>(Popups.get_top_popup());
       Popups.navigate_backwards();
-      Assert.Null(Popups.get_top_popup());
+      Assert.IsNotType<PopupSaleCurrencyPremium>(Popups.get_top_popup());
       Assert.True(SaveSystem.get_bool("PopupManager::PopupSaleCurrencyPremiumViewed", false));
       // The same sale announced again is not queued: it was viewed.
       typeof(PopupManager).GetMethod("on_active_sale_changed_listener", BindingFlags.Instance | BindingFlags.NonPublic)

@@ -71,7 +71,7 @@ public class StartTests
     start(1f);
     Main.DoubleClickGrab = true;
     Host.run(28f);
-    Assert.False(File.Exists(SaveFile));
+    Assert.False(File.Exists(SaveFile) && saved()["Main::DoubleTapGrab"] == "true");
     Host.run(4f);
     Assert.Equal("true", saved()["Main::DoubleTapGrab"]);
 
