@@ -39,7 +39,9 @@ public class SocialTests
   public void login_loads_user_and_friends_with_pictures_and_rewards_once()
   {
     GCFacebookManager fb = start();
+    int gems = PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyPremium);
     string log = login();
+    Assert.Equal(gems + 10, PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyPremium));
     Assert.Equal("Robin Local", fb.CurrentUser.Name);
     Assert.Equal("robin", fb.CurrentUser.Picture.name);
     Assert.Equal(new[] { "Kim Local", "Lee Local" }, fb.Friends.Values.Select(f => f.Name).OrderBy(n => n));
@@ -50,10 +52,13 @@ public class SocialTests
     Assert.Contains("METRIC FriendsAdded Facebook - - - {Amount=2}", log);
     Host.quit();
 
-    // After a restart the count is kept: one more friend who plays adds 1, fewer adds nothing.
+    // After a restart the reward is not granted again and the count is kept: one more friend who
+    // plays adds 1, fewer adds nothing.
     start(profile("{\"id\":\"2\",\"installed\":true},{\"id\":\"3\",\"installed\":true},{\"id\":\"4\",\"installed\":true}"), false);
     Assert.Equal(2, SocialManager.Instance.HighestAppUserFriendCount);
-    Assert.Contains("METRIC FriendsAdded Facebook - - - {Amount=1}", login());
+    log = login();
+    Assert.DoesNotContain("Source=Facebook", log);
+    Assert.Contains("METRIC FriendsAdded Facebook - - - {Amount=1}", log);
     Host.send("GCFacebookManager", "logout", null);
     Host.run(0.1f);
     FB.ProfileFile = profile("{\"id\":\"2\",\"installed\":true}");
@@ -74,9 +79,9 @@ public class SocialTests
     Assert.Equal(new[] { "900000000000004" }, FB.SentRequests.Single()["to"].AsArray().Select(n => (string)n));
     Assert.Equal(ABVariables.FACEBOOK_INVITE_LIMIT_PER_DAY.Value - 1, fb.InvitesRemaining);
 
-    string log = GameRun.capture(() => SocialManager.Instance.post_to_feed(SocialManager.PICTURE_NAME_JACKPOT, "Jackpot!", "I won.", (FeedPostType)0));
+    string log = GameRun.capture(() => SocialManager.Instance.post_to_feed(SocialManager.PICTURE_NAME_JACKPOT, "Jackpot!", "I won.", FeedPostType.MachineComplete));
     Assert.True(Main.IsWorldPaused);
-    Assert.Contains("METRIC Share Facebook", log);
+    Assert.Contains("METRIC Share Facebook - - - {Name=MachineComplete}", log);
     Host.run(0.1f);
     Assert.False(Main.IsWorldPaused);
     Assert.EndsWith("/" + SocialManager.PICTURE_NAME_JACKPOT, (string)FB.Posts.Single()["picture"]);
