@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -79,5 +82,119 @@ public class BoostTests
     Host.run(0.2f);
     Assert.Equal(900f - 5f - 11f, manager.TimeUntilOffer);
   }
-}
 
+  [Fact]
+  public void a_boost_about_to_run_out_raises_its_offer_whose_popup_expires_it_when_time_runs_out()
+  {
+    GameRun.start();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    BoostManager.Instance.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 20f);
+    List<BoostOffer> expired = new List<BoostOffer>();
+    BoostOffer.on_boost_offer_expired_event += expired.Add;
+
+    // After the first poll and the threshold's 11 ticks the magnet has 10 s or less left.
+    Host.run(14f);
+    PopupBoostOffer popup = PopupManager.Instance.get<PopupBoostOffer>();
+    Assert.True(popup.IsShowing);
+    Assert.Empty(expired);
+
+    Host.run(10f);
+    Assert.False(popup.IsShowing);
+    BoostOffer offer = Assert.Single(expired);
+    Assert.Equal(BoostType.MagnetClaw, offer.BoostType);
+    Assert.InRange(offer.Duration, 1f, 10f);
+  }
+
+  [Fact]
+  public void the_resource_multiplier_doubles_currency_gains_and_marks_resource_capsules_while_active()
+  {
+    GameRun.start();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    Host.run(3f);
+    PlayerResourceManager wallet = PlayerResourceManager.Instance;
+    int coins = wallet.get_amount(PlayerResourceType.CurrencyLimited);
+    int xp = wallet.get_amount(PlayerResourceType.XP);
+    Func<WorldObject, string> material = x => x.GetComponent<MeshRenderer>().sharedMaterials[0].name;
+    List<WorldObject> capsules = WorldObjectFactory.Instance.SpawnedObjects.FindAll(x => x.LootReference is LootCapsuleResource);
+    Assert.NotEmpty(capsules);
+
+    BoostManager.Instance.try_activate_boost(BoostType.ResourceMultiplier, BoostActivationType.Shop, 2f);
+    wallet.add_amount(PlayerResourceType.CurrencyLimited, 5, PlayerResourceSource.Bin);
+    wallet.add_amount(PlayerResourceType.CurrencyLimited, -3, PlayerResourceSource.Grab);
+    wallet.add_amount(PlayerResourceType.XP, 5, PlayerResourceSource.Bin);
+    Assert.Equal(coins + 7, wallet.get_amount(PlayerResourceType.CurrencyLimited));
+    Assert.Equal(xp + 5, wallet.get_amount(PlayerResourceType.XP));
+    Assert.All(capsules, x => Assert.Equal("CapsuleResourceMultiplied", material(x)));
+    Assert.All(WorldObjectFactory.Instance.SpawnedObjects.Except(capsules), x => Assert.Equal("CapsuleResource", material(x)));
+
+    // Restored after the animation cycle in which the boost ran out.
+    Host.run(3f);
+    wallet.add_amount(PlayerResourceType.CurrencyLimited, 5, PlayerResourceSource.Bin);
+    Assert.Equal(coins + 12, wallet.get_amount(PlayerResourceType.CurrencyLimited));
+    Assert.All(capsules, x => Assert.Equal("CapsuleResource", material(x)));
+  }
+
+  [Fact]
+  public void buying_a_boost_spends_its_price_and_activates_it_and_a_short_wallet_is_refused()
+  {
+    GameRun.start();
+    List<ProductStandardBoost> bought = new List<ProductStandardBoost>();
+    ProductStandardBoost.on_boost_purchased_event += bought.Add;
+    PlayerResourceManager wallet = PlayerResourceManager.Instance;
+    Assert.Equal(10, wallet.get_amount(PlayerResourceType.CurrencyPremium));
+
+    Host.send("ProductManager/ProductBoostMagnetClaw", "finalize_purchase", null);
+    Assert.Equal(0, wallet.get_amount(PlayerResourceType.CurrencyPremium));
+    Assert.Equal(300f, boost(BoostType.MagnetClaw).TimeRemaining);
+    Assert.Single(bought);
+
+    Host.send("ProductManager/ProductBoostMagnetClaw", "finalize_purchase", null);
+    Assert.Equal(0, wallet.get_amount(PlayerResourceType.CurrencyPremium));
+    Assert.Equal(300f, boost(BoostType.MagnetClaw).TimeRemaining);
+    Assert.Single(bought);
+    Assert.Equal(1, bought[0].NumPurchases);
+    Assert.True(PopupManager.Instance.get<PopupPlayerResourceInfo>().IsShowing);
+  }
+
+  private static void dismiss_popups()
+  {
+    for (PopupBase popup = PopupManager.Instance.get_top_popup(); popup != null; popup = PopupManager.Instance.get_top_popup()) {
+      popup.dismiss();
+      Host.run(0.5f);
+    }
+  }
+
+  private static bool tutorial_showing<T>() where T : TutorialBase
+  {
+    return GameObject.Find("UI/Tutorials").transform.Find(typeof(T).Name).gameObject.activeSelf;
+  }
+
+  [Fact]
+  public void the_boost_tutorial_starts_after_the_level_2_popups_for_a_new_player_and_is_skipped_for_a_returning_one()
+  {
+    GameRun.start(2f);
+    dismiss_popups();
+    PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 10, PlayerResourceSource.Bin);
+    PopupManager.Instance.show_pending_popups();
+    Host.run(0.5f);
+    Assert.Equal(2, Player.Instance.Level);
+    Assert.IsType<PopupLevelUp>(PopupManager.Instance.get_top_popup());
+    Assert.False(tutorial_showing<TutorialBoosts00>());
+    dismiss_popups();
+    Assert.True(tutorial_showing<TutorialBoosts00>());
+    Assert.False(Main.IsSavingEnabled);
+
+    // A save from before the tutorial existed: past level 2 and no returning-user mark.
+    GameRun.start(2f);
+    PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 40, PlayerResourceSource.Bin);
+    Host.quit();
+    string path = Path.Combine(GameRun.SavePath, "PrizeClaw2Save");
+    var save = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
+    save.Remove("TutorialBoosts::IsReturningUser");
+    File.WriteAllText(path, JsonSerializer.Serialize(save));
+    GameRun.start(2f, fresh: false);
+    Assert.True(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts00>());
+    Assert.True(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts04>());
+    Assert.False(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts01>());
+  }
+}

@@ -40,6 +40,11 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
       return;
     }
 
+    // Gains are doubled while the resource multiplier boost is active.
+    if (amount > 0 && BoostManager.can_be_multiplied(type) && BoostManager.Instance.get_boost(BoostType.ResourceMultiplier).IsActive) {
+      amount *= 2;
+    }
+
     resource.add_amount(amount, source);
   }
 
