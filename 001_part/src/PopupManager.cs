@@ -188,7 +188,9 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		PopupPlayerResourceOffer.show_if_pending();
 		PopupFacebookShare.show_if_pending();
 		PopupRateUs.show_if_pending();
-
+		PopupTapjoy.check_status();
+		PopupTapjoy.show_if_pending();
+		PopupXPromo.show_if_pending();
 		
 		m_pending_popups_coroutine_active = false;
 	}
@@ -484,6 +486,11 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		show_pending_popups();
 	}
 	
+	private void on_boost_offer_available_listener(BoostOffer offer)
+	{
+		offer.view();
+	}
+
 	private void on_boost_offer_viewed_listener(BoostOffer offer)
 	{
 		if (PopupBoostOffer.is_accept_suppressed())
@@ -597,6 +604,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 	
 	private void Start()
 	{
+		BoostManager.on_boost_offer_available_event += on_boost_offer_available_listener;
 		BoostOffer.on_boost_offer_viewed_event += on_boost_offer_viewed_listener;
 		GCVideoAds.on_video_aborted_event += on_video_aborted_listener;
 		GCVideoAds.on_video_completed_event += on_video_completed_listener;
