@@ -18,15 +18,12 @@ public class MachineTests
     return objects.ConvertAll(x => x.LootReference.UniqueID + " " + x.Position + " " + x.GrabsElapsed);
   }
 
-  // Statistics belongs to another part of the game: its counter and its grab event are set as a grab would.
-  private static void set_grab_attempts(int value)
+  // A grab's spend is what counts it (Statistics).
+  private static void grab(int count)
   {
-    typeof(Statistics).GetProperty("NumGrabAttempts").SetValue(null, value);
-  }
-
-  private static void raise_grab_attempts_changed(int delta)
-  {
-    ((Action<int>)typeof(Statistics).GetField("on_grab_attempts_changed_event", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))(delta);
+    for (int i = 0; i < count; i++) {
+      PlayerResourceManager.Instance.add_amount(PlayerResourceType.CurrencyLimited, -1, PlayerResourceSource.Grab);
+    }
   }
 
   [Fact]
@@ -104,49 +101,42 @@ public class MachineTests
   [Fact]
   public void prizes_gain_utility_as_they_become_scarce_and_the_mystery_capsule_comes_after_its_countdown()
   {
-    try {
-      GameRun.start(2f);
-      set_grab_attempts(15);
-      choose_machine(MachineType.MachineArcade);
-      SpawnLogic spawn_logic = UnityEngine.Object.FindObjectOfType<SpawnLogic>();
-      object prize_category = typeof(SpawnLogic).GetField("m_prizes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawn_logic);
-      Func<float> prize_utility = () => (float)prize_category.GetType().GetProperty("Utility").GetValue(prize_category);
-      WorldObjectFactory factory = WorldObjectFactory.Instance;
-      Action<string[]> fill = ids => {
-        factory.SpawnedObjects.Clear();
-        Array.ForEach(ids, x => factory.spawn(GameHelper.get_loot(x), SpawnSource.Tutorial, true));
-      };
+    GameRun.start(2f);
+    choose_machine(MachineType.MachineArcade);
+    SpawnLogic spawn_logic = UnityEngine.Object.FindObjectOfType<SpawnLogic>();
+    object prize_category = typeof(SpawnLogic).GetField("m_prizes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawn_logic);
+    Func<float> prize_utility = () => (float)prize_category.GetType().GetProperty("Utility").GetValue(prize_category);
+    WorldObjectFactory factory = WorldObjectFactory.Instance;
+    Action<string[]> fill = ids => {
+      factory.SpawnedObjects.Clear();
+      Array.ForEach(ids, x => factory.spawn(GameHelper.get_loot(x), SpawnSource.Tutorial, true));
+    };
 
-      fill(new[] { "ArcadeMonkey01" });
-      Assert.Equal(1f, prize_utility());
-      fill(new[] { "ArcadeMonkey01", "CapsuleCoins", "CapsuleTickets" });
-      Assert.Equal(0.625f, prize_utility(), 3);
-      fill(new[] { "ArcadeMonkey01", "ArcadeMonkey02", "CapsuleCoins" });
-      Assert.Equal(1f, prize_utility());
+    fill(new[] { "ArcadeMonkey01" });
+    Assert.Equal(1f, prize_utility());
+    fill(new[] { "ArcadeMonkey01", "CapsuleCoins", "CapsuleTickets" });
+    Assert.Equal(0.625f, prize_utility(), 3);
+    fill(new[] { "ArcadeMonkey01", "ArcadeMonkey02", "CapsuleCoins" });
+    Assert.Equal(1f, prize_utility());
 
-      int countdown = spawn_logic.GrabsUntilCapsuleMysterReward;
-      Assert.InRange(countdown, 15, 25);
-      raise_grab_attempts_changed(countdown - 1);
-      Assert.Equal(1, spawn_logic.GrabsUntilCapsuleMysterReward);
-      Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
-      raise_grab_attempts_changed(5);
-      Assert.Equal(0, spawn_logic.GrabsUntilCapsuleMysterReward);
-      Assert.IsType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
-      Assert.InRange(spawn_logic.GrabsUntilCapsuleMysterReward, 15, 25);
-
-      // None while one is in the machine.
-      factory.spawn(CapsuleManager.Instance.get_capsule("CapsuleMysteryReward"), SpawnSource.Normal, true);
-      raise_grab_attempts_changed(30);
-      Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
-
-      // Below the unlock grabs only resource capsules come.
-      set_grab_attempts(0);
-      for (int i = 0; i < 20; i++) {
-        Assert.IsType<LootCapsuleResource>(spawn_logic.get_random_capsule());
-      }
-    } finally {
-      set_grab_attempts(0);
+    // Below the unlock grabs only resource capsules come.
+    for (int i = 0; i < 20; i++) {
+      Assert.IsType<LootCapsuleResource>(spawn_logic.get_random_capsule());
     }
+
+    // The countdown starts once the mystery capsule unlocks at 15 grabs.
+    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysterReward, 30, 40);
+    grab(spawn_logic.GrabsUntilCapsuleMysterReward - 1);
+    Assert.Equal(1, spawn_logic.GrabsUntilCapsuleMysterReward);
+    Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
+    grab(1);
+    Assert.IsType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
+    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysterReward, 15, 25);
+
+    // None while one is in the machine.
+    factory.spawn(CapsuleManager.Instance.get_capsule("CapsuleMysteryReward"), SpawnSource.Normal, true);
+    grab(spawn_logic.GrabsUntilCapsuleMysterReward);
+    Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
   }
 
   [Fact]

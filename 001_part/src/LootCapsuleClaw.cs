@@ -23,6 +23,6 @@ public class LootCapsuleClaw : LootCapsule {
   }
 
   protected override void grant() {
-    MonoBehaviourSingleton<ClawInventory>.Instance.Claws.Add(ClawSaveData);
+    MonoBehaviourSingleton<ClawInventory>.Instance.add_claw(ClawSaveData);
   }
 }

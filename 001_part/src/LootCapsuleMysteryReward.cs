@@ -25,7 +25,7 @@ public class LootCapsuleMysteryReward : LootCapsule {
 
   /// <summary>
   /// The capsule's reward comes from one of its reward generators, picked by utility; the popup
-  /// queued on acquisition offers it.
+  /// queued on acquisition offers it. Resources it gives count as a mystery reward.
   /// </summary>
   protected override void grant() {
     m_rewards.Clear();
@@ -33,6 +33,10 @@ public class LootCapsuleMysteryReward : LootCapsule {
     List<RewardGeneratorBase> generators = new List<RewardGeneratorBase>();
     foreach (RewardGeneratorBaseComponent component in GetComponentsInChildren<RewardGeneratorBaseComponent>(true)) {
       generators.Add(component.Generator);
+
+      if (component.Generator is RewardResourceGenerator) {
+        ((RewardResourceGenerator)component.Generator).Source = PlayerResourceSource.MysteryReward;
+      }
     }
 
     RewardGeneratorBase generator = UtilityHelper.get_random_object(generators);
