@@ -137,6 +137,14 @@ public class MachineTests
     factory.spawn(CapsuleManager.Instance.get_capsule("CapsuleMysteryReward"), SpawnSource.Normal, true);
     grab(spawn_logic.GrabsUntilCapsuleMysterReward);
     Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
+
+    // Its acquisition draws a reward and queues the popup; a decline is counted.
+    LootCapsuleMysteryReward mystery = (LootCapsuleMysteryReward)CapsuleManager.Instance.get_capsule("CapsuleMysteryReward");
+    mystery.acquire(AcquisitionType.ClawGrab);
+    Assert.IsType<RewardResource>(Assert.Single(mystery.Rewards));
+    Assert.Same(mystery, PopupMysteryReward.PendingLootEventData.loot);
+    mystery.decline();
+    Assert.Equal(1, LootCapsuleMysteryReward.NumDeclineVideo);
   }
 
   [Fact]
