@@ -66,22 +66,30 @@ public class StartTests
   }
 
   [Fact]
-  public void a_change_brings_the_save_forward_to_30_seconds_but_never_delays_it()
+  public void a_gain_saves_at_once_a_loss_within_30_seconds_and_a_sooner_save_is_never_delayed()
   {
     start(1f);
-    Main.DoubleClickGrab = true;
+    PlayerResourceManager resources = PlayerResourceManager.Instance;
+    int premium = resources.get_amount(PlayerResourceType.CurrencyPremium);
+    resources.add_amount(PlayerResourceType.CurrencyPremium, 1, PlayerResourceSource.IAP);
+    Assert.Equal((premium + 1).ToString(), saved()["PlayerResource::CurrencyPremium"]);
+    resources.add_amount(PlayerResourceType.CurrencyPremium, -1, PlayerResourceSource.ShopCurrencyPremium);
     Host.run(28f);
-    Assert.False(File.Exists(SaveFile) && saved()["Main::DoubleTapGrab"] == "true");
+    Assert.Equal((premium + 1).ToString(), saved()["PlayerResource::CurrencyPremium"]);
     Host.run(4f);
-    Assert.Equal("true", saved()["Main::DoubleTapGrab"]);
+    Assert.Equal(premium.ToString(), saved()["PlayerResource::CurrencyPremium"]);
 
-    // The save restarted the 120 s interval: with 20 s left a change keeps it at 20 s.
+    // The save restarted the 120 s interval: a grab's spend does not bring it forward, and with 20 s left a
+    // change keeps it at 20 s.
+    string coins = saved()["PlayerResource::CurrencyLimited"];
+    resources.add_amount(PlayerResourceType.CurrencyLimited, -1, PlayerResourceSource.Grab);
     Host.run(98f);
-    Main.DoubleClickGrab = false;
+    Assert.Equal(coins, saved()["PlayerResource::CurrencyLimited"]);
+    Main.DoubleClickGrab = true;
     Host.run(18f);
-    Assert.Equal("true", saved()["Main::DoubleTapGrab"]);
-    Host.run(4f);
     Assert.Equal("false", saved()["Main::DoubleTapGrab"]);
+    Host.run(4f);
+    Assert.Equal("true", saved()["Main::DoubleTapGrab"]);
   }
 
   [Fact]
