@@ -258,6 +258,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 	{
 		if(s_metrics_initialized)
 		{
+			log(data);
 			Metrics.track_event(data);
 		}
 		else
@@ -284,7 +285,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 	/// </summary>
 	[Conditional("DEBUG")]
 	[Conditional("UNITY_EDITOR")]
-	private void log(MetricEventData data)
+	private static void log(MetricEventData data)
 	{
 		string output = data.EventName;
 
@@ -327,6 +328,8 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		{
 			output = "<color=olive>" + output + "</color>";
 		}
+
+		UnityEngine.Debug.Log(output);
 	}
 
 	private string get_loot_type_name(WorldObject obj)
