@@ -2,6 +2,8 @@ using System;
 
 [Serializable]
 public class RewardAnyPrize : RewardBase {
-  public override void activate() { // GAP
+  // One of the current machine's prizes, picked as the machine picks them.
+  public override void activate() {
+    MonoBehaviourSingleton<PrizeManager>.Instance.get_random_current_prize().acquire(AcquisitionType.MissionReward);
   }
 }

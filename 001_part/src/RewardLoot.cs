@@ -9,7 +9,8 @@ public class RewardLoot : RewardBase {
     get { return m_loot_id; }
   }
 
-  public override void activate() { // GAP
+  public override void activate() {
+    GameHelper.get_loot(m_loot_id).acquire(AcquisitionType.MissionReward);
   }
 
   public override void save(string save_key) {
