@@ -24,6 +24,7 @@ public class HUDBottom : UIBase {
     if (on_button_free_currency_premium_clicked_event != null) {
       on_button_free_currency_premium_clicked_event();
     }
-    MonoBehaviourSingleton<PopupManager>.Instance.web_redirect(this, WebRedirectDestination.VideoProvider, WebRedirectSource.FreeCurrencyPremium);
+    // The watched video's reward is rolled, paid and shown by the video reward popup.
+    MonoBehaviourSingleton<PopupManager>.Instance.web_redirect(MonoBehaviourSingleton<PopupManager>.Instance.get<PopupVideoReward>(), WebRedirectDestination.VideoProvider, WebRedirectSource.FreeCurrencyPremium);
   }
 }

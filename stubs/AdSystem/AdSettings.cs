@@ -3,5 +3,5 @@ public static class AdSettings {
   public static bool Available { get; set; } = ServiceSettings.get_bool("ADS_AVAILABLE", true);
   public static float DurationSeconds { get; set; } = ServiceSettings.get_float("ADS_DURATION_SECONDS", 2f);
   public static bool VideoAbort { get; set; } = ServiceSettings.get_bool("ADS_VIDEO_ABORT", false);
-  public static int VideoReward { get; set; } = ServiceSettings.get_int("ADS_VIDEO_REWARD", 0);
+  public static int VideoReward { get; set; } = ServiceSettings.get_int("ADS_VIDEO_REWARD", 1);
 }

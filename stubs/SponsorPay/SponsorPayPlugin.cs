@@ -76,9 +76,17 @@ namespace SponsorPay {
 
   public class SponsorPayPluginMonoBehaviour : MonoBehaviour {
     private static SponsorPayPlugin s_plugin;
+    private static GameObject s_host;
 
+    // One plugin per run of the engine: a reset of the engine starts a new one.
     public static SponsorPayPlugin PluginInstance {
-      get { return s_plugin ?? (s_plugin = new SponsorPayPlugin()); }
+      get {
+        if (s_plugin == null || s_host == null) {
+          s_plugin = new SponsorPayPlugin();
+          s_host = ServiceHost.HostObject;
+        }
+        return s_plugin;
+      }
     }
   }
 }
