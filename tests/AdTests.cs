@@ -75,14 +75,15 @@ public class AdTests
   public void mystery_reward_is_granted_for_a_watched_video()
   {
     GameRun.start(3f);
-    int gems = amount(PlayerResourceType.CurrencyPremium);
+    int before = amount(PlayerResourceType.CurrencyPremium) + amount(PlayerResourceType.CurrencyLimited);
     GameObject.Find("CapsuleManager/CapsuleMysteryReward").GetComponent<LootCapsuleMysteryReward>().acquire(AcquisitionType.ClawGrab);
     Popups.dismiss_all(Popups.show_pending_popups);
     Host.run(2f);
     Assert.IsType<PopupMysteryReward>(Popups.get_top_popup());
     Host.send("UI/Popups/PopupMysteryReward", "on_request_click", null);
     Host.run(3f);
-    Assert.Equal(gems + 5, amount(PlayerResourceType.CurrencyPremium));
+    // The capsule holds 50 coins or 5 gems.
+    Assert.Contains(amount(PlayerResourceType.CurrencyPremium) + amount(PlayerResourceType.CurrencyLimited) - before, new[] { 5, 50 });
   }
 
   [Fact]
