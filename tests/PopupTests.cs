@@ -15,11 +15,11 @@ public class PopupTests
     GameRun.start(seconds);
   }
 
-  // The first start of a check-in day queues its login reward: it goes first.
+  // The first start of a check-in day queues its login reward and the starter pack offer: they go first.
   private static void dismiss_login_reward()
   {
-    if (Popups.get_top_popup() is PopupLoginReward) {
-      Host.send("UI/Popups/PopupLoginReward", "on_close_click", null);
+    while (Popups.get_top_popup() is PopupLoginReward || Popups.get_top_popup() is PopupStarterPack) {
+      Host.send("UI/Popups/" + Popups.get_top_popup().name, "on_close_click", null);
       Host.run(0.5f);
     }
   }

@@ -555,6 +555,8 @@ public class Main : MonoBehaviourSingleton<Main> {
     MissionManager.Instance.on_setup();
     SoundManager.Instance.on_setup();
     ProductManager.Instance.on_setup();
+    // A frame later, so the sale it finds reaches the listeners that subscribe in their Start.
+    GameHelper.wait_to_call(this, SaleManager.Instance.setup, 0.0f);
     CapsuleManager.Instance.on_setup();
     LevelRewardManager.Instance.on_setup();
     PowerManager.Instance.on_setup();

@@ -19,4 +19,19 @@ public class ProductStandardCurrencyLimited : ProductBase {
   public int Amount {
     get { return m_amount; }
   }
+
+  /// <summary>
+  /// Spends the price and grants the limited currency; a price the player cannot cover is refused
+  /// by the resource manager and nothing is bought.
+  /// </summary>
+  public override void finalize_purchase() {
+    bool affordable = PlayerResourceManager.Instance.has_amount(m_price);
+    PlayerResourceManager.Instance.add_amount(m_price.ResourceType, -m_price.ChangeAmount, get_shop_source(m_price));
+    if (!affordable) {
+      return;
+    }
+
+    PlayerResourceManager.Instance.add_amount(PlayerResourceType.CurrencyLimited, m_amount, get_shop_source(m_price));
+    base.finalize_purchase();
+  }
 }

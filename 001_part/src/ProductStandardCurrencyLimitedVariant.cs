@@ -1,2 +1,6 @@
 public enum ProductStandardCurrencyLimitedVariant {
+  Invalid,
+  One,
+  Two,
+  Three
 }
