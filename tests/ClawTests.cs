@@ -125,7 +125,7 @@ public class ClawTests
     ClawInventory inventory = ClawInventory.Instance;
     Assert.True(ClawManager.Instance.HasGottenFirstClaw);
     Assert.Equal("BoostMagnetClaw: 0 / 2", string.Join(", ", inventory.EquippedClaw.Attributes));
-    inventory.Claws.Add(make_claw(0, 4));
+    inventory.add_claw(make_claw(0, 4));
     Resources.add_amount(PlayerResourceType.CurrencyPrimary, 60, PlayerResourceSource.Mission);
     inventory.upgrade(0);
     Assert.Equal(10, Resources.get_amount(PlayerResourceType.CurrencyPrimary));
@@ -213,8 +213,8 @@ public class ClawTests
   public void owned_and_equipped_claws_survive_a_restart()
   {
     GameRun.start();
-    ClawInventory.Instance.Claws.Add(make_claw(1, 4));
-    ClawInventory.Instance.Claws.Add(make_claw(0, 2, 3, 6));
+    ClawInventory.Instance.add_claw(make_claw(1, 4));
+    ClawInventory.Instance.add_claw(make_claw(0, 2, 3, 6));
     List<ClawSaveData> equipped = new List<ClawSaveData>();
     ClawInventory.on_claw_equiped_event += (current, previous) => equipped.Add(previous);
     ClawInventory.Instance.equip(1);

@@ -12,17 +12,22 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory> {
   public static event Action<ClawSaveData, ClawSaveData> on_claw_equiped_event;
 
   private List<ClawSaveData> m_claws = new List<ClawSaveData>();
-  private ClawSaveData m_equipped;
 
   public List<ClawSaveData> Claws {
     get { return m_claws; }
   }
 
+  public ClawSaveData EquippedClaw { get; private set; }
+
   /// <summary>
-  /// Until the player equips one, the first claw owned is the one in use.
+  /// The first claw owned is equipped at once.
   /// </summary>
-  public ClawSaveData EquippedClaw {
-    get { return m_equipped ?? (m_claws.Count > 0 ? m_claws[0] : null); }
+  public void add_claw(ClawSaveData claw) {
+    m_claws.Add(claw);
+
+    if (EquippedClaw == null) {
+      equip(m_claws.Count - 1);
+    }
   }
 
   public void equip(int index) {
@@ -31,7 +36,7 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory> {
       return;
     }
 
-    m_equipped = m_claws[index];
+    EquippedClaw = m_claws[index];
 
     if (on_claw_equiped_event != null) {
       on_claw_equiped_event(EquippedClaw, previous);
@@ -82,7 +87,7 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory> {
     }
 
     int equipped = SaveSystem.get_int(SAVE_KEY + "Equipped", -1);
-    m_equipped = (equipped >= 0 && equipped < m_claws.Count) ? m_claws[equipped] : null;
+    EquippedClaw = (equipped >= 0 && equipped < m_claws.Count) ? m_claws[equipped] : null;
   }
 
   public void save() {
