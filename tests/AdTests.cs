@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -89,41 +90,50 @@ public class AdTests
   [Fact]
   public void interstitials_wait_for_the_unlock_level_pause_the_world_and_keep_their_cooldown()
   {
-    GameRun.start(6f);
-    Assert.Equal("None", Ads.LastPlacement);
-    PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 185, PlayerResourceSource.Invalid);
-    Host.quit();
+    // A starter pack on offer holds interstitials back: the store here sells none.
+    string offers = Path.Combine(Path.GetTempPath(), "ad_no_offers.json");
+    File.WriteAllText(offers, "{\"offers\":[],\"sales\":[]}");
+    string original = IAPManager.OffersFile;
+    IAPManager.OffersFile = offers;
+    try {
+      GameRun.start(6f);
+      Assert.Equal("None", Ads.LastPlacement);
+      PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 185, PlayerResourceSource.Invalid);
+      Host.quit();
 
-    GameRun.start(5.5f, fresh: false);
-    Assert.Equal("GameStart", Ads.LastPlacement);
-    Assert.True(Main.IsWorldPaused);
-    Host.run(2f);
-    Assert.Equal("Dismissed", Ads.LastStatus);
-    Assert.False(Main.IsWorldPaused);
-    Assert.False(Ads.request_interstitial("Debug"));
-    Host.quit();
+      GameRun.start(5.5f, fresh: false);
+      Assert.Equal("GameStart", Ads.LastPlacement);
+      Assert.True(Main.IsWorldPaused);
+      Host.run(2f);
+      Assert.Equal("Dismissed", Ads.LastStatus);
+      Assert.False(Main.IsWorldPaused);
+      Assert.False(Ads.request_interstitial("Debug"));
+      Host.quit();
 
-    GameRun.start(6f, fresh: false);
-    Assert.Equal("None", Ads.LastPlacement);
-    Ads.debug_skip_cooldown();
-    MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenClaws>().show();
-    Assert.Equal("ScreenClaws", Ads.LastPlacement);
-    // The idle count stands still while an interstitial shows; the cooldown runs from its dismissal.
-    Host.run(2.5f);
-    Ads.debug_skip_cooldown();
-    Host.run(55f);
-    Assert.Equal("ScreenClaws", Ads.LastPlacement);
-    Host.run(5f);
-    Assert.Equal("Idle", Ads.LastPlacement);
-    Host.run(2f);
+      GameRun.start(6f, fresh: false);
+      Assert.Equal("None", Ads.LastPlacement);
+      Ads.debug_skip_cooldown();
+      MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenClaws>().show();
+      Assert.Equal("ScreenClaws", Ads.LastPlacement);
+      // The idle count stands still while an interstitial shows; the cooldown runs from its dismissal.
+      Host.run(2.5f);
+      Ads.debug_skip_cooldown();
+      Host.run(55f);
+      Assert.Equal("ScreenClaws", Ads.LastPlacement);
+      Host.run(5f);
+      Assert.Equal("Idle", Ads.LastPlacement);
+      Host.run(2f);
 
-    // Quitting shows one whatever the cooldown, and quits once it is dismissed.
-    Popups.get<PopupQuit>().show();
-    Host.send("UI/Popups/PopupQuit", "on_confirm_click", null);
-    Assert.Equal("Displayed", Ads.LastStatus);
-    Assert.False(Application.IsQuitting);
-    Host.run(2.5f);
-    Assert.True(Application.IsQuitting);
+      // Quitting shows one whatever the cooldown, and quits once it is dismissed.
+      Popups.get<PopupQuit>().show();
+      Host.send("UI/Popups/PopupQuit", "on_confirm_click", null);
+      Assert.Equal("Displayed", Ads.LastStatus);
+      Assert.False(Application.IsQuitting);
+      Host.run(2.5f);
+      Assert.True(Application.IsQuitting);
+    } finally {
+      IAPManager.OffersFile = original;
+    }
   }
 
   [Fact]
