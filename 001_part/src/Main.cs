@@ -681,6 +681,7 @@ public class Main : MonoBehaviourSingleton<Main> {
     setup_global_managers();
     setup_network_required_plugins();
     load_global_managers();
+    DLCHelper.initialize();
     setup_listeners();
 
     StartCoroutine(save_coroutine());

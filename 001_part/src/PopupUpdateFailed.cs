@@ -32,12 +32,11 @@ public class PopupUpdateFailed : PopupBase
 		DeviceUtilities.NetworkType network_type = DeviceUtilities.current_network_type;
 		if (network_type == DeviceUtilities.NetworkType.DISCONNECTED || !NetworkStateManager.isConnected)
 			MonoBehaviourSingleton<PopupManager>.Instance.get<PopupGenericMessage>().show("Error", "Internet Connection Required");
-		else if (network_type == DeviceUtilities.NetworkType.MOBILE_DATA)
-			DownloadManager.Instance.download_bundle(PopupUpdateFailed.BundleID, !DLCHelper.CanUseMobileData, false, false, 0);
 		else if (network_type == DeviceUtilities.NetworkType.WIFI)
+			DownloadManager.Instance.download_bundle(PopupUpdateFailed.BundleID, !DLCHelper.CanUseMobileData, false, false, 0);
+		else if (network_type == DeviceUtilities.NetworkType.MOBILE_DATA)
 		{
-			// On Wi-Fi, a prior mobile-data opt-in downloads at once; otherwise PopupNoWifi asks
-			// for the opt-in first.
+			// On mobile data, a prior opt-in downloads at once; otherwise PopupNoWifi asks for it.
 			if (DLCHelper.CanUseMobileData)
 				DownloadManager.Instance.download_bundle(PopupUpdateFailed.BundleID, false, false, false, 0);
 			else
