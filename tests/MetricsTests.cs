@@ -67,23 +67,24 @@ public class MetricsTests
     int start = Metrics.Tracked.Count;
     BoostManager.Instance.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 20f);
     Host.run(14f);
-    Host.send("ProductManager/ProductBoostMagnetClaw", "finalize_purchase", null);
+    PopupManager.Instance.get<PopupBoostOffer>().on_purchase_click();
+    IAPManager.Instance.complete_purchase_for_test(GameObject.Find("ProductManager/ProductIAPGemsOne").GetComponent<ProductIAPCurrencyPremium>().Offer);
     PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 10, PlayerResourceSource.Bin);
     MissionManager.Instance.Slots[0].Mission.Objective.skip();
     TutorialBase tutorial = new GameObject("Tutorial").AddComponent<TutorialScreenMachine00>();
     tutorial.show();
     tutorial.on_click();
     PopupManager.Instance.get<PopupSaleCurrencyPremium>().show();
-    AdSettings.VideoReward = 1;
     Host.send("HUDBottom", "on_button_free_currency_premium_click", null);
     Host.run(5f);
-    AdSettings.VideoReward = 0;
     TapjoyPlugin.credit_points(20);
     Host.send("HUDBottom", "on_button_free_currency_limited_click", null);
     Host.run(5f);
+    // The payout's offer popup would wait for the next test, which a new process does not carry over.
+    PopupPlayerResourceOffer.PendingOptions = new PopupPlayerResourceOffer.Options();
 
     List<string> names = tracked_since(start).ConvertAll(x => x.Substring(0, x.IndexOf('/')));
-    foreach (string name in new[] { "LevelUp Progression", "BoostActivated Items", "BoostOfferImpression UI", "TapBoostOffer UI", "PurchaseBoost Shop",
+    foreach (string name in new[] { "LevelUp Progression", "BoostActivated Items", "BoostOfferImpression UI", "TapBoostOffer UI", "PurchaseBoostOffer UI", "PurchaseBoost Shop", "PurchaseGems Shop",
       "Skipped Progression", "Missions Funnels", "EnterMachine Funnels", "SalePopUp UI", "FreeGemsVideoCompleted FreeOffers", "OfferWallOfferCompleted FreeOffers" }) {
       Assert.Contains(name, names);
     }
