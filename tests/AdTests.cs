@@ -137,6 +137,27 @@ public class AdTests
   }
 
   [Fact]
+  public void a_starter_pack_on_offer_or_a_buyer_gets_no_game_start_interstitial_and_a_buyer_quits_without_one()
+  {
+    GameRun.start();
+    PlayerResourceManager.Instance.add_amount(PlayerResourceType.XP, 185, PlayerResourceSource.Invalid);
+    Host.quit();
+    GameRun.start(6f, fresh: false);
+    Assert.True(StarterPack.Instance.is_active());
+    Assert.Equal("None", Ads.LastPlacement);
+    // Buying the starter pack ends its offer and makes the player a buyer.
+    IAPManager.Instance.complete_purchase_for_test(IAPManager.Instance.get_offer("CurrencyPremiumPackOne"));
+    Host.quit();
+    GameRun.start(6f, fresh: false);
+    Assert.False(StarterPack.Instance.is_active());
+    Assert.Equal("None", Ads.LastPlacement);
+    Popups.get<PopupQuit>().show();
+    Host.send("UI/Popups/PopupQuit", "on_confirm_click", null);
+    Assert.True(Application.IsQuitting);
+    Assert.Equal("None", Ads.LastStatus);
+  }
+
+  [Fact]
   public void offer_wall_grants_points_once_and_reports_none_earned()
   {
     TapjoyPlugin.Points = 0;

@@ -106,6 +106,22 @@ public class BoostTests
   }
 
   [Fact]
+  public void accepting_an_offer_buys_its_boost_and_starts_the_next_offer_timer()
+  {
+    GameRun.start();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    BoostManager.Instance.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 20f);
+    Host.run(14f);
+    Host.send("UI/Popups/PopupBoostOffer", "on_purchase_click", null);
+    Host.run(0.5f);
+    Assert.False(PopupManager.Instance.get<PopupBoostOffer>().IsShowing);
+    Assert.Equal(0, PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyPremium));
+    Assert.InRange(boost(BoostType.MagnetClaw).TimeRemaining, 300f, 310f);
+    // Not counted as expired: the default delay less the threshold's ticks.
+    Assert.Equal(289f, BoostManager.Instance.TimeUntilOffer);
+  }
+
+  [Fact]
   public void the_resource_multiplier_doubles_currency_gains_and_marks_resource_capsules_while_active()
   {
     GameRun.start();
@@ -183,6 +199,20 @@ public class BoostTests
     dismiss_popups();
     Assert.True(tutorial_showing<TutorialBoosts00>());
     Assert.False(Main.IsSavingEnabled);
+    // Step 01 gives the magnet's price in gems and step 02's purchase click spends it on the magnet.
+    PlayerResourceManager wallet = PlayerResourceManager.Instance;
+    int gems = wallet.get_amount(PlayerResourceType.CurrencyPremium);
+    Host.send("UI/Tutorials/TutorialBoosts00", "on_click", null);
+    Host.send("UI/Tutorials/TutorialBoosts01", "on_collect_click", null);
+    Host.run(3f);
+    Assert.Equal(gems + 10, wallet.get_amount(PlayerResourceType.CurrencyPremium));
+    Host.send("UI/Tutorials/TutorialBoosts02", "on_purchase_click", null);
+    Assert.Equal(gems, wallet.get_amount(PlayerResourceType.CurrencyPremium));
+    Assert.True(boost(BoostType.MagnetClaw).IsActive);
+    Host.send("UI/Tutorials/TutorialBoosts03", "on_click", null);
+    Host.send("UI/Tutorials/TutorialBoosts04", "on_click", null);
+    Assert.True(Main.IsSavingEnabled);
+    Assert.True(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts04>());
 
     // A save from before the tutorial existed: past level 2 and no returning-user mark.
     GameRun.start(2f);

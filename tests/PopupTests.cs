@@ -89,6 +89,23 @@ public class PopupTests
   }
 
   [Fact]
+  public void machine_complete_popup_plays_and_on_dismissal_queues_the_share_popup()
+  {
+    start();
+    dismiss_login_reward();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    Host.send("PopupManager", "on_all_current_prize_lines_complete_listener", null);
+    Popups.show_pending_popups();
+    Assert.IsType<PopupMachineComplete>(Popups.get_top_popup());
+    Host.run(4f);
+    Assert.IsType<PopupFacebookShare>(Popups.get_top_popup());
+    string log = GameRun.capture(() => Host.send("UI/Popups/PopupFacebookShare", "on_share_click", null));
+    Assert.Contains("Share Facebook", log);
+    Assert.DoesNotContain("ERROR", log);
+    Assert.Null(Popups.get_top_popup());
+  }
+
+  [Fact]
   public void sale_popup_is_shown_once_per_sale()
   {
     string offers = Path.Combine(Path.GetTempPath(), "popup_sale_offers.json");
