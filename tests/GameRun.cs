@@ -18,6 +18,8 @@ public static class GameRun
     Application.persistentDataPath = SavePath;
     Host.reset();
     clear_static_events();
+    // The same draws every run, so a test's outcome does not hang on chance.
+    UnityEngine.Random.InitState(1);
     return capture(() => { Host.load_scene(Path.Combine(AppContext.BaseDirectory, "scene.json")); Host.run(seconds); });
   }
 
