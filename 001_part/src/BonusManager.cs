@@ -15,15 +15,9 @@ public class BonusManager : MonoBehaviourSingleton<BonusManager> {
   [SerializeField]
   private List<PrizeLineBonus> m_prize_line_bonuses = new List<PrizeLineBonus>();
 
-  private Dictionary<PrizeLineBonusType, float> m_values_per_level = new Dictionary<PrizeLineBonusType, float>();
-
-  private void Awake() {
-    Instance = this;
-  }
-
   public float get_prize_line_bonus_float_value(PrizeLineBonusType type) {
-    float value_per_level;
-    if (!m_values_per_level.TryGetValue(type, out value_per_level)) {
+    PrizeLineBonus bonus = m_prize_line_bonuses.Find(x => x.m_type == type);
+    if (bonus == null) {
       return 0.0f;
     }
 
@@ -31,13 +25,9 @@ public class BonusManager : MonoBehaviourSingleton<BonusManager> {
     foreach (PrizeLine prize_line in PrizeLineManager.Instance.PrizeLines) {
       levels += prize_line.Level;
     }
-    return levels * value_per_level;
+    return levels * bonus.m_value_per_level;
   }
 
   public void on_setup() {
-    m_values_per_level.Clear();
-    foreach (PrizeLineBonus bonus in m_prize_line_bonuses) {
-      m_values_per_level[bonus.m_type] = bonus.m_value_per_level;
-    }
   }
 }
