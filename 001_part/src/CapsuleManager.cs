@@ -12,10 +12,6 @@ public class CapsuleManager : MonoBehaviourSingleton<CapsuleManager> {
     get { return m_capsule_locks; }
   }
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public LootCapsule get_capsule(string id) {
     return m_capsules.Find(x => x.UniqueID == id);
   }

@@ -28,8 +28,4 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
     m_active.Add(new KeyValuePair<Type, float>(type, Time.time + duration));
     return duration;
   }
-
-  private void Awake() {
-    Instance = this;
-  }
 }

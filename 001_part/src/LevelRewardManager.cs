@@ -15,10 +15,6 @@ public class LevelRewardManager : MonoBehaviourSingleton<LevelRewardManager> {
   [SerializeField]
   private List<LevelReward> m_level_rewards = new List<LevelReward>();
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public void on_setup() {
     Player.on_level_increased_event -= on_level_increased_listener;
     Player.on_level_increased_event += on_level_increased_listener;

@@ -20,10 +20,6 @@ public class LoginRewardManager : MonoBehaviourSingleton<LoginRewardManager> {
   public bool IsWaitingForFirstLoginReward { get; private set; }
   public DateTime LastCheckInDate { get; private set; }
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public void on_setup() {
     Main.on_date_changed_event -= on_date_changed_listener;
     Main.on_date_changed_event += on_date_changed_listener;
