@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,7 +41,7 @@ public class Claw : MonoBehaviour {
 
   public void let_go(WorldObject world_object) {
     Transform parent;
-    if (!m_carried_parents.TryGetValue(world_object, out parent) || !m_carried_parents.Remove(world_object) || world_object == null) {
+    if (!m_carried_parents.Remove(world_object, out parent) || world_object == null) {
       return;
     }
     world_object.Parent = parent;

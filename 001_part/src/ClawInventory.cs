@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The claws the player owns and the one equipped; claws are addressed by their index in Claws.
@@ -80,9 +79,9 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory> {
 
   public void load() {
     m_claws.Clear();
-    for (int i = SaveSystem.get_int(SAVE_KEY + "Count", 0); i > 0; i--) {
+    for (int i = 0, count = SaveSystem.get_int(SAVE_KEY + "Count", 0); i < count; i++) {
       ClawSaveData claw = new ClawSaveData();
-      claw.load(SAVE_KEY + m_claws.Count + "::");
+      claw.load(SAVE_KEY + i + "::");
       m_claws.Add(claw);
     }
 

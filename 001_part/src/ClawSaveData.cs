@@ -61,9 +61,9 @@ public class ClawSaveData {
   public void load(string save_key_prefix) {
     m_level = SaveSystem.get_int(save_key_prefix + "Level", 0);
     m_attributes.Clear();
-    for (int i = SaveSystem.get_int(save_key_prefix + "AttributeCount", 0); i > 0; i--) {
+    for (int i = 0, count = SaveSystem.get_int(save_key_prefix + "AttributeCount", 0); i < count; i++) {
       ClawAttribute attribute = new ClawAttribute();
-      attribute.load(save_key_prefix + "Attribute" + m_attributes.Count + "::");
+      attribute.load(save_key_prefix + "Attribute" + i + "::");
       m_attributes.Add(attribute);
     }
   }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // A condition component on a LinearMissionGenerator: the generator stays inactive while it fails.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using UnityEngine;
 
 // The game's notifications are the GameNotificationBase components under the manager's object.
 public class GameNotificationManager : MonoBehaviourSingleton<GameNotificationManager> {

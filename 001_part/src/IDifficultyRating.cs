@@ -1,5 +1,3 @@
-using System;
-
 public interface IDifficultyRating {
   float DifficultyRating { get; }
 }

@@ -1,5 +1,3 @@
-using System;
-
 public interface ILootObjective {
   bool is_target(LootBase loot);
 }

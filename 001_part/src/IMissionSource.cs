@@ -1,5 +1,3 @@
-using System;
-
 public interface IMissionSource {
   void apply_mission_source_type();
 }

@@ -1,4 +1,2 @@
-using System;
-
 public class InputEventData {
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 public class LootCapsuleMysteryReward : LootCapsule {
   private const string NUM_DECLINE_VIDEO_SAVE_KEY = "LootCapsuleMysteryReward::NumDeclineVideo";

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // An action component on a LinearMissionGenerator, run each time it generates a mission.

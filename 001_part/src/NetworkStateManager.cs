@@ -5,7 +5,6 @@ using UnityEngine;
 public static class NetworkStateManager {
   private static Action<bool> s_connected_event;
   private static CoroutineHost s_host;
-  private static bool s_was_connected;
   private static int s_query_id;
 
   public static bool isConnected {
@@ -57,14 +56,14 @@ public static class NetworkStateManager {
   }
 
   private static IEnumerator watch_connection_coroutine() {
-    s_was_connected = isConnected;
+    bool was_connected = isConnected;
     while (true) {
       yield return null;
 
-      if (isConnected != s_was_connected) {
-        s_was_connected = isConnected;
+      if (isConnected != was_connected) {
+        was_connected = isConnected;
         if (s_connected_event != null) {
-          s_connected_event(s_was_connected);
+          s_connected_event(was_connected);
         }
       }
     }
