@@ -28,6 +28,10 @@ public class ClawBonusBase : MonoBehaviour {
 
     Level = level;
     activate();
+
+    if (on_claw_proc_event != null) {
+      on_claw_proc_event(this);
+    }
   }
 
   protected virtual void activate() {
@@ -50,10 +54,6 @@ public class ClawBonusBase : MonoBehaviour {
       case ClawBonusType.Random:
         PowerManager.Instance.get_power(RANDOM_POWERS[UnityEngine.Random.Range(0, RANDOM_POWERS.Length)]).activate(Level);
         break;
-    }
-
-    if (on_claw_proc_event != null) {
-      on_claw_proc_event(this);
     }
   }
 }
