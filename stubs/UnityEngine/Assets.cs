@@ -1,55 +1,25 @@
 // Stand-in for the Unity engine: assets (Material, Texture, Texture2D, Sprite, AssetBundle) and WWW reading local files
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine {
   public class Material : Object {
     public Color color = Color.white;
-    private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
-
-    public Material() {
-    }
-
-    public Material(Material source) {
-      name = source.name;
-      color = source.color;
-      m_floats = new Dictionary<string, float>(source.m_floats);
-    }
 
     public void SetFloat(string name, float value) {
-      m_floats[name] = value;
-    }
-
-    public float GetFloat(string name) {
-      float value;
-      return m_floats.TryGetValue(name, out value) ? value : 0f;
     }
   }
 
   public class Texture : Object {
-    public int width;
-    public int height;
   }
 
   public class Texture2D : Texture {
-    internal byte[] m_data;
-
-    public Texture2D() {
-    }
-
-    public Texture2D(int width, int height) {
-      this.width = width;
-      this.height = height;
-    }
   }
 
   public class Sprite : Object {
   }
 
   public class AssetBundle : Object {
-    public string path;
-
     public static AssetBundle LoadFromFile(string path) {
       if (!File.Exists(path)) {
         Debug.LogError("Unable to open archive file: " + path);
@@ -57,7 +27,6 @@ namespace UnityEngine {
       }
       AssetBundle bundle = new AssetBundle();
       bundle.name = Path.GetFileNameWithoutExtension(path);
-      bundle.path = path;
       return bundle;
     }
   }
@@ -104,7 +73,6 @@ namespace UnityEngine {
         if (m_texture == null) {
           m_texture = new Texture2D();
           m_texture.name = Path.GetFileNameWithoutExtension(url);
-          m_texture.m_data = bytes;
         }
         return m_texture;
       }

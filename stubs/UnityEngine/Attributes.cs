@@ -24,9 +24,5 @@ namespace UnityEngine {
     public RequireComponent(Type requiredComponent) {
       m_types = new Type[] { requiredComponent };
     }
-
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) {
-      m_types = new Type[] { requiredComponent, requiredComponent2 };
-    }
   }
 }

@@ -76,10 +76,6 @@ namespace UnityEngine {
         }
       }
     }
-
-    public bool isActiveAndEnabled {
-      get { return m_enable_sent; }
-    }
   }
 
   public class MonoBehaviour : Behaviour {

@@ -19,7 +19,6 @@ namespace UnityEngine {
   }
 
   public class Rigidbody : Component {
-    public float mass = 1f;
     public float drag;
     public Vector3 velocity;
     public bool isKinematic;
@@ -43,10 +42,7 @@ namespace UnityEngine {
   }
 
   public class ParticleSystem : Component {
-    public bool isPlaying;
-
     public void Play() {
-      isPlaying = true;
     }
   }
 

@@ -13,10 +13,7 @@ namespace UnityEngine {
       this.y = y;
     }
 
-    public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-    public static Vector2 one { get { return new Vector2(1f, 1f); } }
     public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-    public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
     public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
     public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
@@ -51,14 +48,10 @@ namespace UnityEngine {
     public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
     public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
     public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-    public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-    public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
     public float sqrMagnitude { get { return x * x + y * y + z * z; } }
     public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-    public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
     public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-    public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
     public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
     public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -156,8 +149,6 @@ namespace UnityEngine {
     }
 
     public static Color white { get { return new Color(1f, 1f, 1f); } }
-    public static Color black { get { return new Color(0f, 0f, 0f); } }
-    public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
     public static Color magenta { get { return new Color(1f, 0f, 1f); } }
     public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
   }
@@ -171,15 +162,10 @@ namespace UnityEngine {
       this.center = center;
       extents = size * 0.5f;
     }
-
-    public Vector3 size { get { return extents * 2f; } }
   }
 
   public static class Mathf {
     public const float Infinity = float.PositiveInfinity;
-    public const float PI = (float)Math.PI;
-    public const float Deg2Rad = PI / 180f;
-    public const float Rad2Deg = 180f / PI;
 
     public static float Max(float a, float b) { return a > b ? a : b; }
     public static int Max(int a, int b) { return a > b ? a : b; }
@@ -193,29 +179,16 @@ namespace UnityEngine {
     public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
     public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-    public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-    public static float Sin(float f) { return (float)Math.Sin(f); }
-    public static float Cos(float f) { return (float)Math.Cos(f); }
     public static float Floor(float f) { return (float)Math.Floor(f); }
-    public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-    public static float Round(float f) { return (float)Math.Round(f); }
     public static int FloorToInt(float f) { return (int)Math.Floor(f); }
     public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     public static int RoundToInt(float f) { return (int)Math.Round(f); }
-    public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f); }
   }
 
   public static class Random {
-    private static int s_seed = Environment.TickCount;
-    private static System.Random s_random = new System.Random(s_seed);
-
-    public static int seed {
-      get { return s_seed; }
-      set { InitState(value); }
-    }
+    private static System.Random s_random = new System.Random();
 
     public static void InitState(int seed) {
-      s_seed = seed;
       s_random = new System.Random(seed);
     }
 

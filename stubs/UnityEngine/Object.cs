@@ -50,10 +50,6 @@ namespace UnityEngine {
       }
     }
 
-    public static void DestroyImmediate(Object obj) {
-      Host.destroy_now(obj);
-    }
-
     public static void DontDestroyOnLoad(Object target) {
     }
 
@@ -178,13 +174,6 @@ namespace UnityEngine {
     public static Object FindObjectOfType(Type type) {
       Object[] found = FindObjectsOfType(type);
       return found.Length > 0 ? found[0] : null;
-    }
-
-    public static T[] FindObjectsOfType<T>() where T : Object {
-      Object[] found = FindObjectsOfType(typeof(T));
-      T[] result = new T[found.Length];
-      Array.Copy(found, result, found.Length);
-      return result;
     }
 
     public static Object[] FindObjectsOfType(Type type) {

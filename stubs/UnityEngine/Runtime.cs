@@ -11,9 +11,6 @@ namespace UnityEngine {
   public static class Time {
     public static float time { get { return (float)Host.s_time; } }
     public static float deltaTime { get { return Host.s_delta; } }
-    public static float fixedDeltaTime { get { return Host.FixedStep; } }
-    public static float realtimeSinceStartup { get { return (float)Host.s_time; } }
-    public static int frameCount { get { return Host.s_frame; } }
   }
 
   public static class Application {

@@ -78,14 +78,6 @@ namespace UnityEngine {
       }
     }
 
-    public int childCount {
-      get { return m_children.Count; }
-    }
-
-    public Transform GetChild(int index) {
-      return m_children[index];
-    }
-
     public Transform Find(string name) {
       Transform t = this;
       foreach (string part in name.Split('/')) {
