@@ -1,4 +1,4 @@
-// Stand-in for the A/B test service: it serves no overrides, so every variable keeps its default; states and user attributes are recorded.
+// Stand-in for the A/B test service: it serves no overrides, so every variable keeps its default; states are logged and user attributes kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,12 +6,9 @@ using UnityEngine;
 public class ABTestManager {
   public static event Action OnDownloadsFinished;
 
-  public static List<string> States { get; } = new List<string>();
-
   public Dictionary<string, object> user_attributes { get; set; }
 
   public static void advance_to_state(string state) {
-    States.Add(state);
     Debug.Log("ABTEST state " + state);
   }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the cross-promotion service: no campaign unless CROSSPROMO_READY says so; redirects and impressions are recorded.
+// Stand-in for the cross-promotion service: no campaign unless CROSSPROMO_READY says so; redirects and impressions are logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,11 +6,9 @@ public static class CrossPromo {
   public static bool IsCrossPromotionReady { get; set; } = ServiceSettings.get_bool("CROSSPROMO_READY", false);
   public static string CampaignName { get; set; } = ServiceSettings.get("CROSSPROMO_CAMPAIGN", string.Empty);
   public static Dictionary<string, Texture> DownloadedTextures { get; } = new Dictionary<string, Texture>();
-  public static List<string> Redirects { get; } = new List<string>();
   public static int ImpressionCount { get; private set; }
 
   public static void redirect_to_target_url(string key) {
-    Redirects.Add(key);
     Debug.Log("CrossPromo: redirect " + key);
   }
 
