@@ -15,10 +15,6 @@ public class Player : MonoBehaviourSingleton<Player> {
 
   public int Level { get; private set; }
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public void on_setup() {
     PlayerResource.on_resource_changed_event -= on_resource_changed_listener;
     PlayerResource.on_resource_changed_event += on_resource_changed_listener;

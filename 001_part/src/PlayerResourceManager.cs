@@ -10,10 +10,6 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
 
   private Dictionary<PlayerResourceType, PlayerResource> m_resources = new Dictionary<PlayerResourceType, PlayerResource>();
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public int get_amount(PlayerResourceType type) {
     PlayerResource resource;
     return m_resources.TryGetValue(type, out resource) ? resource.Amount : 0;

@@ -18,10 +18,6 @@ public class PrizeLineManager : MonoBehaviourSingleton<PrizeLineManager> {
     get { return m_prize_lines.FindAll(x => x.MachineType == MachineManager.CurrentMachineType); }
   }
 
-  private void Awake() {
-    Instance = this;
-  }
-
   /// <summary>
   /// Filled counts the machine's lines completed at least once, total all of its lines.
   /// </summary>

@@ -29,10 +29,6 @@ public class PrizeManager : MonoBehaviourSingleton<PrizeManager> {
 
   private List<LootPrize> m_prizes = new List<LootPrize>();
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public List<LootPrize> get_prizes(MachineType machine, PrizeLineType prize_line, SortType sort) {
     List<LootPrize> prizes = m_prizes.FindAll(x => x.MachineType == machine && x.PrizeLineType == prize_line);
 

@@ -16,10 +16,6 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager> {
     get { return m_products.Any(p => p is ProductIAP && p.NumPurchases > 0); }
   }
 
-  private void Awake() {
-    Instance = this;
-  }
-
   public ProductStandardBoost get_product(BoostType boost_type, PlayerResourceType currency) {
     return m_products.OfType<ProductStandardBoost>().FirstOrDefault(p => p.BoostType == boost_type && p.Price.ResourceType == currency);
   }

@@ -18,8 +18,4 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
     }
     return false;
   }
-
-  private void Awake() {
-    Instance = this;
-  }
 }

@@ -40,8 +40,4 @@ public class UIPrefabReferences : MonoBehaviourSingleton<UIPrefabReferences> {
     }
     return prefab;
   }
-
-  private void Awake() {
-    Instance = this;
-  }
 }
