@@ -1,20 +1,9 @@
 using System;
 
-public class StarterPack {
+public class StarterPack : Singleton<StarterPack> {
   public static event Action on_starter_pack_initialized_event;
 
-  private static StarterPack s_instance;
-
   private ProductIAP m_product;
-
-  public static StarterPack Instance {
-    get {
-      if (s_instance == null) {
-        s_instance = new StarterPack();
-      }
-      return s_instance;
-    }
-  }
 
   public void initialize(ProductIAP product) {
     m_product = product;

@@ -7,15 +7,8 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
     get { return Instance == null ? null : Instance.m_toaster; }
   }
 
+  // Only components of active objects are found.
   public bool is_active<T>(Transform root) where T : Component {
-    if (root == null) {
-      return false;
-    }
-    foreach (T item in root.GetComponentsInChildren<T>(false)) {
-      if (item.gameObject.activeInHierarchy) {
-        return true;
-      }
-    }
-    return false;
+    return root != null && root.GetComponentsInChildren<T>(false).Length > 0;
   }
 }
