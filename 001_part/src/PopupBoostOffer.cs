@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Shows a boost offer for as long as the offer lasts: accepting buys it, declining or letting the
 /// time run out expires it.

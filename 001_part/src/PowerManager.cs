@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 public class PowerManager : MonoBehaviourSingleton<PowerManager> {
   private List<PowerBase> m_powers = new List<PowerBase>();
