@@ -123,8 +123,7 @@ public static class SaveSystem {
 
   public static T get_enum<T>(string key, T default_value) where T : struct, Enum {
     T value;
-    string name = get_value(key);
-    return name != null && Enum.TryParse<T>(name, out value) ? value : default_value;
+    return Enum.TryParse<T>(get_value(key), out value) ? value : default_value;
   }
 
   public static void set_enum<T>(string key, T value) where T : struct, Enum {

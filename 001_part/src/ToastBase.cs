@@ -12,7 +12,7 @@ public class ToastBase : UIBase {
 
   protected float m_remaining_wait;
 
-  private bool m_showing;
+  protected bool m_showing;
 
   public virtual void on_click() {
     dismiss();

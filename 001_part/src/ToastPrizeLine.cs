@@ -6,11 +6,12 @@ public class ToastPrizeLine : ToastBase {
 
   private PrizeLine m_prize_line;
 
-  public bool IsCompleteChoreographyActive { get; private set; }
+  public bool IsCompleteChoreographyActive {
+    get { return m_showing; }
+  }
 
   public void show(PrizeLine prize_line) {
     m_prize_line = prize_line;
-    IsCompleteChoreographyActive = true;
     play_tweens();
   }
 
@@ -20,10 +21,5 @@ public class ToastPrizeLine : ToastBase {
     }
     dismiss();
     MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenPrizeLines>().show();
-  }
-
-  public override void dismiss() {
-    IsCompleteChoreographyActive = false;
-    base.dismiss();
   }
 }
