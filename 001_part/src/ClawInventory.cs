@@ -70,9 +70,7 @@ public class ClawInventory : MonoBehaviourSingleton<ClawInventory> {
 
     ClawSaveData claw = m_claws[index];
     PlayerResourceChangeData cost = ClawHelper.Instance.get_upgrade_cost(claw);
-    bool can_pay = PlayerResourceManager.Instance.has_amount(cost);
-    PlayerResourceManager.Instance.add_amount(cost.ResourceType, -cost.ChangeAmount, PlayerResourceSource.ClawAttributeUpgrade);
-    if (can_pay) {
+    if (PlayerResourceManager.Instance.spend(cost, PlayerResourceSource.ClawAttributeUpgrade)) {
       claw.upgrade(ClawHelper.Instance.AttributePointsPerLevel);
     }
   }

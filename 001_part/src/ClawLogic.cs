@@ -22,11 +22,7 @@ public static class ClawLogic {
       return false;
     }
 
-    PlayerResourceChangeData cost = MachineManager.CurrentMachine.GrabAttemptCost;
-    PlayerResourceManager resources = PlayerResourceManager.Instance;
-    bool can_pay = resources.has_amount(cost);
-    resources.add_amount(cost.ResourceType, -cost.ChangeAmount, PlayerResourceSource.Grab);
-    if (!can_pay) {
+    if (!PlayerResourceManager.Instance.spend(MachineManager.CurrentMachine.GrabAttemptCost, PlayerResourceSource.Grab)) {
       return false;
     }
 

@@ -44,6 +44,15 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
     resource.add_amount(amount, source);
   }
 
+  /// <summary>
+  /// Pays a price; one the player cannot cover is refused by add_amount. Returns whether it was paid.
+  /// </summary>
+  public bool spend(PlayerResourceChangeData price, PlayerResourceSource source) {
+    bool affordable = has_amount(price);
+    add_amount(price.ResourceType, -price.ChangeAmount, source);
+    return affordable;
+  }
+
   public void add_amount(PlayerResourceChangeData data, PlayerResourceSource source) {
     add_amount(data.ResourceType, data.ChangeAmount, source);
   }

@@ -22,9 +22,7 @@ public class ProductStandardBoost : ProductBase {
   /// cover is refused by the resource manager and nothing is bought.
   /// </summary>
   public override void finalize_purchase() {
-    bool affordable = PlayerResourceManager.Instance.has_amount(m_price);
-    PlayerResourceManager.Instance.add_amount(m_price.ResourceType, -m_price.ChangeAmount, get_shop_source(m_price));
-    if (!affordable) {
+    if (!PlayerResourceManager.Instance.spend(m_price, get_shop_source(m_price))) {
       return;
     }
 

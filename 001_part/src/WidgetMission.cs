@@ -37,10 +37,7 @@ public class WidgetMission : UIBase {
     if (IsBusy || MissionSlot == null || MissionSlot.Mission == null || MissionSlot.Mission.Objective.Progress >= 1.0f) {
       return;
     }
-    PlayerResourceManager wallet = MonoBehaviourSingleton<PlayerResourceManager>.Instance;
-    bool affordable = wallet.has_amount(m_skip_cost);
-    wallet.add_amount(m_skip_cost.ResourceType, -m_skip_cost.ChangeAmount, PlayerResourceSource.MissionSkip);
-    if (affordable) {
+    if (MonoBehaviourSingleton<PlayerResourceManager>.Instance.spend(m_skip_cost, PlayerResourceSource.MissionSkip)) {
       MissionSlot.Mission.Objective.skip();
     }
   }
