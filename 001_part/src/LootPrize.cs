@@ -48,6 +48,22 @@ public class LootPrize : LootBase {
     PrizeCount = SaveSystem.get_int(save_key + UniqueID, 0);
   }
 
+  /// <summary>
+  /// Sells count of this prize for its SellValue each; a count below 1 or above PrizeCount is refused.
+  /// </summary>
+  public void sell(int count) {
+    if (count < 1 || count > PrizeCount) {
+      return;
+    }
+
+    PrizeCount -= count;
+    MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(m_sell_value.ResourceType, m_sell_value.ChangeAmount * count, PlayerResourceSource.SellPrize);
+
+    if (on_prizes_sold_event != null) {
+      on_prizes_sold_event(this, count);
+    }
+  }
+
   protected override void grant() {
     PrizeCount++;
   }
