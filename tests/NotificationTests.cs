@@ -41,6 +41,22 @@ public class NotificationTests
   }
 
   [Fact]
+  public void a_resume_past_the_daily_check_in_delivers_the_login_notification_and_reports_it()
+  {
+    // The network clock a day behind: the device's clock is already past the next check-in.
+    NetworkTime.Offset = TimeSpan.FromDays(-1);
+    try {
+      start();
+      Host.pause(true);
+      string log = GameRun.capture(() => Host.pause(false));
+      Assert.Contains("NOTIFICATION delivered Notification01", log);
+      Assert.Contains("METRIC Local Notifications - - - {Name=CollectLoginReward,Reward=Null,Amount=1}", log);
+    } finally {
+      NetworkTime.Offset = TimeSpan.Zero;
+    }
+  }
+
+  [Fact]
   public void only_schedulable_notifications_are_scheduled_and_none_while_notifications_are_off()
   {
     start();

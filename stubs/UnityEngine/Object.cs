@@ -118,16 +118,25 @@ namespace UnityEngine {
     internal static readonly HashSet<Type> s_engine_bases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(object) };
     private static readonly object s_skip = new object();
 
-    private static void copy_serialized(object source, object target, Dictionary<Object, Object> map) {
-      for (Type t = source.GetType(); t != null && !s_engine_bases.Contains(t); t = t.BaseType) {
+    internal static IEnumerable<FieldInfo> serialized_fields(Type type) {
+      for (Type t = type; t != null && !s_engine_bases.Contains(t); t = t.BaseType) {
         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-          if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) {
-            continue;
+          if (!f.IsInitOnly && f.GetCustomAttribute<NonSerializedAttribute>() == null && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)) {
+            yield return f;
           }
-          object value = clone_value(f.GetValue(source), map);
-          if (value != s_skip) {
-            f.SetValue(target, value);
-          }
+        }
+      }
+    }
+
+    internal static bool is_serializable_class(Type t) {
+      return t.GetCustomAttribute<SerializableAttribute>() != null && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t);
+    }
+
+    private static void copy_serialized(object source, object target, Dictionary<Object, Object> map) {
+      foreach (FieldInfo f in serialized_fields(source.GetType())) {
+        object value = clone_value(f.GetValue(source), map);
+        if (value != s_skip) {
+          f.SetValue(target, value);
         }
       }
     }
@@ -159,7 +168,7 @@ namespace UnityEngine {
       if (t.IsValueType) {
         return v;
       }
-      if (t.GetCustomAttribute<SerializableAttribute>() != null && !typeof(Delegate).IsAssignableFrom(t) && !(v is IEnumerable)) {
+      if (is_serializable_class(t)) {
         object copy = SceneLoader.create(t);
         copy_serialized(v, copy, map);
         return copy;
