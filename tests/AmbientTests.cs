@@ -51,11 +51,15 @@ public class AmbientTests
   {
     GameRun.start(0.1f);
     TweenSpin spin = GameObject.Find("MachineAmbience/Spinner").GetComponent<TweenSpin>();
+    // Clockwise, duration 2: -360 * (1/30) / 2 every frame, all through each cycle.
+    for (int i = 0; i < 90; i++) {
+      float z = spin.transform.eulerAngles.z;
+      Host.step();
+      Assert.Equal(-6f, (spin.transform.eulerAngles.z - z + 540f) % 360f - 180f, 2);
+    }
     spin.enabled = false;
-    spin.transform.rotation = Quaternion.identity;
-    spin.Sample(1f, false);   // clockwise, duration 2: -360 * (1/30) / 2
-    Assert.Equal(-6f, spin.transform.eulerAngles.z - 360f, 3);
     spin.duration = 0f;       // counts as one second
+    spin.transform.rotation = Quaternion.identity;
     spin.Sample(0.5f, false);
     Assert.Equal(-12f, spin.transform.eulerAngles.z - 360f, 3);
     spin.Sample(1f, true);

@@ -1,4 +1,4 @@
-// Stand-in for NGUI: UITweener (tweens run over frames and call OnUpdate)
+// Stand-in for NGUI: UITweener (tweens run over frames and call OnUpdate with the factor through animationCurve)
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
@@ -7,6 +7,7 @@ public abstract class UITweener : MonoBehaviour {
   public Style style = Style.Once;
   public float delay;
   public float duration = 1f;
+  public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 
   private bool m_started;
   private float m_start_time;
@@ -49,7 +50,7 @@ public abstract class UITweener : MonoBehaviour {
   }
 
   public void Sample(float factor, bool isFinished) {
-    OnUpdate(Mathf.Clamp01(factor), isFinished);
+    OnUpdate(animationCurve.Evaluate(Mathf.Clamp01(factor)), isFinished);
   }
 
   public void Play(bool forward) {
