@@ -136,7 +136,7 @@ public class MissionTests : IDisposable
     HashSet<string> picked = new HashSet<string>();
     for (int i = 0; i < 20; i++) {
       Missions.Slots[0].Mission = null;
-      Host.send("MissionManager", "refresh_mission_slots", null);
+      GameObject.Find("MissionManager").SendMessage("refresh_mission_slots");
       picked.Add(Missions.Slots[0].Mission.UniqueGeneratorID);
       Missions.Slots[1].Mission = null;
     }

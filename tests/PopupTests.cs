@@ -34,8 +34,8 @@ public class PopupTests
   {
     start();
     dismiss_login_reward();
-    Host.send("PopupManager", "on_level_change_listener", "2");
-    Host.send("PopupManager", "on_login_reward_listener", null);
+    GameObject.Find("PopupManager").SendMessage("on_level_change_listener", 2);
+    GameObject.Find("PopupManager").SendMessage("on_login_reward_listener");
     Host.run(0.5f);
     Assert.IsType<PopupLevelUp>(Popups.get_top_popup());
     Host.send("UI/Popups/PopupLevelUp", "on_close_click", null);
@@ -94,7 +94,7 @@ public class PopupTests
     start();
     dismiss_login_reward();
     Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
-    Host.send("PopupManager", "on_all_current_prize_lines_complete_listener", null);
+    GameObject.Find("PopupManager").SendMessage("on_all_current_prize_lines_complete_listener");
     Popups.show_pending_popups();
     Assert.IsType<PopupMachineComplete>(Popups.get_top_popup());
     Host.run(4f);

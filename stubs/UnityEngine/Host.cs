@@ -351,7 +351,8 @@ namespace UnityEngine {
           continue;
         }
         MethodInfo m = find_method(c.GetType(), method, value == null ? 0 : 1) ?? find_method(c.GetType(), method, value == null ? 1 : 0);
-        if (m == null) {
+        // A click from the host reaches only public methods, as a button's binding does.
+        if (m == null || from_text && !m.IsPublic) {
           continue;
         }
         ParameterInfo[] ps = m.GetParameters();
