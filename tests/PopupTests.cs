@@ -12,6 +12,8 @@ public class PopupTests
   {
     PopupLevelUp.Pending = PopupLoginReward.Pending = PopupRateUs.Pending = PopupSaleCurrencyPremium.Pending = false;
     PopupMachineComplete.Pending = PopupTapjoy.Pending = PopupXPromo.Pending = false;
+    // The sign-in service is process-wide: each run starts signed out.
+    FB.Logout();
     GameRun.start(seconds);
   }
 
@@ -89,7 +91,7 @@ public class PopupTests
   }
 
   [Fact]
-  public void machine_complete_popup_plays_and_on_dismissal_queues_the_share_popup()
+  public void machine_complete_popup_plays_and_on_dismissal_queues_the_share_popup_offered_once_logged_in()
   {
     start();
     dismiss_login_reward();
@@ -98,6 +100,12 @@ public class PopupTests
     Popups.show_pending_popups();
     Assert.IsType<PopupMachineComplete>(Popups.get_top_popup());
     Host.run(4f);
+    // Logged out, a share would never be answered: it waits for a login.
+    Assert.Null(Popups.get_top_popup());
+    Host.send("GCFacebookManager", "login", null);
+    Host.run(1f);
+    Popups.show_pending_popups();
+    Host.run(0.5f);
     Assert.IsType<PopupFacebookShare>(Popups.get_top_popup());
     string log = GameRun.capture(() => Host.send("UI/Popups/PopupFacebookShare", "on_share_click", null));
     Assert.Contains("Share Facebook", log);
@@ -125,5 +133,47 @@ public class PopupTests
     } finally {
       IAPManager.OffersFile = original;
     }
+  }
+
+  [Fact]
+  public void a_click_on_the_cross_promotion_toast_opens_its_popup_after_the_toast_leaves()
+  {
+    CrossPromo.IsCrossPromotionReady = true;
+    try {
+      start();
+      dismiss_login_reward();
+      int impressions = CrossPromo.ImpressionCount;
+      Host.send("UI/Toaster/ToastCrossPromo", "on_click", null);
+      Host.run(0.5f);
+      Assert.Null(Popups.get_top_popup());
+      Host.run(2f);
+      Assert.IsType<PopupXPromo>(Popups.get_top_popup());
+      Assert.Contains("CrossPromo: redirect", GameRun.capture(() => Host.send("UI/Popups/PopupXPromo", "on_request_click", null)));
+      Assert.Equal(impressions + 1, CrossPromo.ImpressionCount);
+    } finally {
+      CrossPromo.IsCrossPromotionReady = false;
+    }
+  }
+
+  [Fact]
+  public void the_back_key_closes_the_top_popup_then_the_top_screen_then_asks_to_quit()
+  {
+    start();
+    dismiss_login_reward();
+    Host.send("UI/Screens/ScreenMachines", "show", null);
+    Popups.get<PopupGenericMessage>().show("a", "b");
+    Host.send("UIManager", "navigate_backwards", null);
+    Host.run(0.5f);
+    Assert.Null(Popups.get_top_popup());
+    Assert.NotNull(ScreenManager.Instance.get_top_screen());
+    Host.send("UIManager", "navigate_backwards", null);
+    Assert.Null(ScreenManager.Instance.get_top_screen());
+    Host.send("UIManager", "navigate_backwards", null);
+    Assert.IsType<PopupQuit>(Popups.get_top_popup());
+    // Confirmed, the quit interstitial plays and then the program ends.
+    Assert.Contains("AdSystem: quit_game", GameRun.capture(() => Host.send("UI/Popups/PopupQuit", "on_confirm_click", null)));
+    Assert.False(Application.IsQuitting);
+    Host.run(10f);
+    Assert.True(Application.IsQuitting);
   }
 }

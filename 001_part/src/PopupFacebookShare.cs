@@ -10,7 +10,7 @@ public class PopupFacebookShare : PopupBase {
 
   public static bool show_if_pending() {
     Options options = PendingOptions;
-    if (!show_when_free<PopupFacebookShare>(options != null && options.machine_complete != null)) {
+    if (!show_when_free<PopupFacebookShare>(options != null && options.machine_complete != null && MonoBehaviourSingleton<GCFacebookManager>.Instance.IsLoggedIn)) {
       return false;
     }
     PendingOptions = new Options();

@@ -402,6 +402,11 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		PopupMachineComplete.Pending = true;
 	}
 	
+	private void on_cross_promo_requested_listener()
+	{
+		PopupXPromo.Pending = true;
+	}
+	
 	private void on_toast_dismiss_tweens_finished_listener(ToastBase toast)
 	{
 		show_pending_popups();
@@ -623,6 +628,7 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 		Mission.on_mission_complete_event += on_mission_complete_listener;
 		ScreenBase.on_screen_dismiss_event += on_screen_dismiss_listener;
 		ToastBase.on_dismiss_tweens_finished_event += on_toast_dismiss_tweens_finished_listener;
+		ToastCrossPromo.on_cross_promo_requested_event += on_cross_promo_requested_listener;
 		IAPHelper.on_active_sale_changed_event += on_active_sale_changed_listener;
 		LoginRewardManager.on_login_reward_event += on_login_reward_listener;
 		Main.on_login_event += on_login_listener;

@@ -11,4 +11,15 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
   public bool is_active<T>(Transform root) where T : Component {
     return root != null && root.GetComponentsInChildren<T>(false).Length > 0;
   }
+
+  // The device's back key: the top popup goes back, else the top screen closes, else the player is asked to quit.
+  public void navigate_backwards() {
+    if (MonoBehaviourSingleton<PopupManager>.Instance.is_any_active()) {
+      MonoBehaviourSingleton<PopupManager>.Instance.navigate_backwards();
+    } else if (MonoBehaviourSingleton<ScreenManager>.Instance.is_any_active()) {
+      MonoBehaviourSingleton<ScreenManager>.Instance.get_top_screen().dismiss();
+    } else {
+      MonoBehaviourSingleton<PopupManager>.Instance.get<PopupQuit>().show();
+    }
+  }
 }
