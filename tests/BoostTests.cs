@@ -121,12 +121,19 @@ public class BoostTests
     Assert.Equal(289f, BoostManager.Instance.TimeUntilOffer);
   }
 
-  [Fact]
-  public void the_resource_multiplier_doubles_currency_gains_and_marks_resource_capsules_while_active()
+  // In the arcade machine with the resource multiplier running for that time.
+  private static void play_with_multiplier(float time)
   {
     GameRun.start();
     Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
     Host.run(3f);
+    BoostManager.Instance.try_activate_boost(BoostType.ResourceMultiplier, BoostActivationType.Shop, time);
+  }
+
+  [Fact]
+  public void the_resource_multiplier_doubles_capsule_currency_gains_and_marks_resource_capsules_while_active()
+  {
+    play_with_multiplier(2f);
     PlayerResourceManager wallet = PlayerResourceManager.Instance;
     int coins = wallet.get_amount(PlayerResourceType.CurrencyLimited);
     int xp = wallet.get_amount(PlayerResourceType.XP);
@@ -134,7 +141,6 @@ public class BoostTests
     List<WorldObject> capsules = WorldObjectFactory.Instance.SpawnedObjects.FindAll(x => x.LootReference is LootCapsuleResource);
     Assert.NotEmpty(capsules);
 
-    BoostManager.Instance.try_activate_boost(BoostType.ResourceMultiplier, BoostActivationType.Shop, 2f);
     wallet.add_amount(PlayerResourceType.CurrencyLimited, 5, PlayerResourceSource.Bin);
     wallet.add_amount(PlayerResourceType.CurrencyLimited, -3, PlayerResourceSource.Grab);
     wallet.add_amount(PlayerResourceType.XP, 5, PlayerResourceSource.Bin);
@@ -226,5 +232,17 @@ public class BoostTests
     Assert.True(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts00>());
     Assert.True(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts04>());
     Assert.False(TutorialManager.Instance.has_completed_tutorial<TutorialBoosts01>());
+  }
+
+  [Fact]
+  public void while_the_multiplier_runs_a_capsule_reaching_the_bin_is_doubled_but_a_purchase_is_not()
+  {
+    play_with_multiplier(10f);
+    PlayerResourceManager wallet = PlayerResourceManager.Instance;
+    int coins = wallet.get_amount(PlayerResourceType.CurrencyLimited);
+    Host.send("ProductManager/ProductCoinsOne", "finalize_purchase", null);
+    Assert.Equal(coins + 500, wallet.get_amount(PlayerResourceType.CurrencyLimited));
+    Host.trigger("WorldObjectFactory/CapsuleCoins", "AcquisitionBin");
+    Assert.Equal(coins + 510, wallet.get_amount(PlayerResourceType.CurrencyLimited));
   }
 }

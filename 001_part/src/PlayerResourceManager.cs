@@ -36,8 +36,8 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
       return;
     }
 
-    // Gains are doubled while the resource multiplier boost is active.
-    if (amount > 0 && BoostManager.can_be_multiplied(type) && BoostManager.Instance.get_boost(BoostType.ResourceMultiplier).IsActive) {
+    // Only what resource capsules grant from the machine's bin (source Bin) is doubled while the resource multiplier boost is active.
+    if (amount > 0 && source == PlayerResourceSource.Bin && BoostManager.can_be_multiplied(type) && BoostManager.Instance.get_boost(BoostType.ResourceMultiplier).IsActive) {
       amount *= 2;
     }
 
