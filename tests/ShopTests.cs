@@ -140,4 +140,21 @@ public class ShopTests
   {
     Assert.Equal(text, DisplayTimer.build_timer(seconds));
   }
+
+  [Fact]
+  public void the_starter_pack_popup_asks_the_store_for_the_pack_and_closes_and_it_stays_unpaid_until_completed()
+  {
+    // A login reward left pending by an earlier run would come first.
+    PopupLoginReward.Pending = false;
+    GameRun.start(3f);
+    PopupStarterPack popup = PopupManager.Instance.get<PopupStarterPack>();
+    Assert.True(popup.IsShowing);
+    int premium = amount(PlayerResourceType.CurrencyPremium);
+    string log = GameRun.capture(() => { Host.send("UI/Popups/PopupStarterPack", "on_purchase_click", null); Host.run(1f); });
+    Assert.Contains("IAP purchase CurrencyPremiumPackOne", log);
+    Assert.False(popup.IsShowing);
+    Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
+    IAPManager.Instance.complete_purchase_for_test(StarterPack.Instance.Product.Offer);
+    Assert.Equal(premium + 50, amount(PlayerResourceType.CurrencyPremium));
+  }
 }

@@ -9,4 +9,10 @@ public class PopupSaleCurrencyPremium : PopupBase {
     Pending = false;
     return true;
   }
+
+  // The sale prices are on the shop's premium-currency page.
+  public void on_purchase_click() {
+    MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenShop>().show(ShopDisplay.CurrencyPremium);
+    dismiss();
+  }
 }

@@ -16,4 +16,9 @@ public class PopupStarterPack : PopupBase {
     }
     return true;
   }
+
+  public void on_purchase_click() {
+    StarterPack.Instance.Product.finalize_purchase();
+    dismiss();
+  }
 }

@@ -5,6 +5,10 @@ public class StarterPack : Singleton<StarterPack> {
 
   private ProductIAP m_product;
 
+  public ProductIAP Product {
+    get { return m_product; }
+  }
+
   public void initialize(ProductIAP product) {
     m_product = product;
     if (is_active() && on_starter_pack_initialized_event != null) {
