@@ -86,9 +86,12 @@ public class MissionTests : IDisposable
     Assert.True(first.Viewed);
     Popups.navigate_backwards();
 
-    // Later slots get repeatable missions once the linear ones are in play or done.
+    // A later slot takes the third linear mission; its prize spawns once, when the coins first run out.
     reach_level(3);
-    Assert.Equal("PriorityRepeatable", Missions.Slots[1].Mission.UniqueGeneratorID);
+    Assert.Equal("Linear02", Missions.Slots[1].Mission.UniqueGeneratorID);
+    grab(Wallet.get_amount(PlayerResourceType.CurrencyLimited));
+    Wallet.add_amount(PlayerResourceType.CurrencyLimited, 5, PlayerResourceSource.Tutorial);
+    Assert.Single(WorldObjectFactory.Instance.SpawnedObjects.FindAll(x => x.SpawnSource == SpawnSource.MissionAction && x.LootReference.UniqueID == "ArcadeMonkey03"));
     acquire("ArcadeRobot01");
     float progress = first.Mission.Objective.Progress;
     Assert.True(progress > 0f);
@@ -98,7 +101,7 @@ public class MissionTests : IDisposable
     Assert.Equal("Linear01", Missions.Slots[0].Mission.UniqueGeneratorID);
     Assert.Equal(progress, Missions.Slots[0].Mission.Objective.Progress);
     Assert.True(Missions.Slots[0].Viewed);
-    Assert.Equal("PriorityRepeatable", Missions.Slots[1].Mission.UniqueGeneratorID);
+    Assert.Equal("Linear02", Missions.Slots[1].Mission.UniqueGeneratorID);
     Assert.False(Missions.Slots[1].Viewed);
   }
 
@@ -129,7 +132,7 @@ public class MissionTests : IDisposable
     set_priority(1, 1);
     reach_level(3);
     Assert.Equal("Linear01", Missions.Slots[0].Mission.UniqueGeneratorID);
-    Assert.Equal("Linear00", Missions.Slots[1].Mission.UniqueGeneratorID);
+    Assert.Equal("Linear02", Missions.Slots[1].Mission.UniqueGeneratorID);
 
     set_priority(0, 1);
     Missions.Slots[1].Mission = null;
