@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -244,5 +245,28 @@ public class BoostTests
     Assert.Equal(coins + 500, wallet.get_amount(PlayerResourceType.CurrencyLimited));
     Host.trigger("WorldObjectFactory/CapsuleCoins", "AcquisitionBin");
     Assert.Equal(coins + 510, wallet.get_amount(PlayerResourceType.CurrencyLimited));
+  }
+
+  [Fact]
+  public void a_boost_whose_offer_is_locked_at_the_players_level_gets_none_and_the_loop_goes_on_to_an_unlocked_offer()
+  {
+    GameRun.start();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    BoostManager manager = BoostManager.Instance;
+    BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic;
+    List<BoostOffer> offers = (List<BoostOffer>)typeof(BoostManager).GetField("m_offers", any).GetValue(manager);
+    offers.FindAll(x => x.BoostType != BoostType.ResourceMultiplier).ForEach(x => typeof(BoostOffer).GetField("m_level_requirement", any).SetValue(x, 2));
+    List<BoostOffer> raised = new List<BoostOffer>();
+    BoostManager.on_boost_offer_available_event += raised.Add;
+
+    // The magnet runs out with no magnet offer unlocked: nothing is offered.
+    manager.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 20f);
+    Host.run(24f);
+    Assert.Empty(raised);
+
+    // One boost active below the cap: of the inactive ones only the multiplier has an unlocked offer.
+    manager.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 1000f);
+    Host.run(310f);
+    Assert.Equal(BoostType.ResourceMultiplier, Assert.Single(raised).BoostType);
   }
 }

@@ -181,9 +181,15 @@ public class MissionTests : IDisposable
     Mission loaded = Missions.Slots[0].Mission;
     Assert.Equal(1f, loaded.Objective.Progress);
     Assert.Equal(5, ((RewardResource)loaded.Reward).Amount);
+    choose_machine();
+    // Its objective is done: grabs past the threshold spawn no assistance for it.
+    List<WorldObject> assisted = new List<WorldObject>();
+    WorldObjectFactory.on_object_spawned_event += x => { if (x.SpawnSource == SpawnSource.MissionAssistance) assisted.Add(x); };
+    grab(5);
+    collect_other_than("ArcadeMonkey01");
+    Assert.Empty(assisted);
     acquire("ArcadeMonkey01");
     Assert.Equal(1, Missions.LinearMissionGenerators[0].NumMissionsCompleted);
-    choose_machine();
 
     int gems = Wallet.get_amount(PlayerResourceType.CurrencyPremium);
     int coins = Wallet.get_amount(PlayerResourceType.CurrencyLimited);

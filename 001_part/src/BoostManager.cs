@@ -223,11 +223,12 @@ public class BoostManager : MonoBehaviourSingletonVersioned<BoostManager>
             BoostOffer offer = null;
             if (expiring_boost != null)
             {
-                // An offer with that boost type must be unlocked at the player's level, or Find
-                // returns null and the next line throws.
+                // Find returns null when no offer of that boost type is unlocked at the player's
+                // level; no offer is made then.
                 offer = available_offers.Find(x => x.BoostType == expiring_boost.BoostType);
                 // The offer lasts only as long as the boost still has left.
-                offer.Duration = get_boost(offer.BoostType).TimeRemaining;
+                if (offer != null)
+                    offer.Duration = get_boost(offer.BoostType).TimeRemaining;
             }
             else if (active_boosts.Count == 0 || active_boosts.Count >= MaxActiveBoosts)
             {
@@ -237,12 +238,19 @@ public class BoostManager : MonoBehaviourSingletonVersioned<BoostManager>
             {
                 // Adjust the offers we can give based on what boosts are inactive
                 var offers = new List<BoostOffer>();
-                // Find can add null for an inactive boost without an unlocked offer, so the random
-                // pick may be null.
+                // An inactive boost without an unlocked offer adds nothing.
                 inactive_boosts.ForEach(x => 
                     offers.Add(available_offers.Find(y => x.BoostType == y.BoostType)));
+                offers.RemoveAll(x => x == null);
 
                 offer = UtilityHelper.get_random_object<BoostOffer>(offers);
+            }
+
+            // With no offer to make, the timer restarts and the loop keeps polling.
+            if (offer == null)
+            {
+                m_time_until_offer = calculate_next_time_until_offer();
+                continue;
             }
             
             if (on_boost_offer_available_event != null)

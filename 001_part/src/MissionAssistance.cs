@@ -18,7 +18,7 @@ public class MissionAssistance {
   }
 
   /// <summary>
-  /// Only loot objectives get assistance, and only while spawns remain.
+  /// Only unfinished loot objectives get assistance, and only while spawns remain.
   /// </summary>
   public void on_setup(ObjectiveBase objective) {
     m_objective_base = objective;
@@ -29,7 +29,8 @@ public class MissionAssistance {
       return;
     }
 
-    if (m_data.SpawnCount < m_data.SpawnMax) {
+    // A finished objective, loaded with its rewards unclaimed, gets no assistance.
+    if (m_data.SpawnCount < m_data.SpawnMax && m_objective_base.Progress < 1.0f) {
       ObjectiveBase.on_objective_progress_change_event += on_objective_progress_change_listener;
       Statistics.on_grab_attempts_changed_event        += on_grab_attempts_changed_listener;
     }
