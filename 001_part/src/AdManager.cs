@@ -309,7 +309,8 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
         else if (screen is ScreenShop)
         {
             // Each shop visit starts with the dismiss ad allowed; a purchase during the visit can
-            // turn it off.
+            // turn it off. Removing before adding keeps a single subscription across visits.
+            ProductBase.on_purchased_event -= on_product_purchased_listener;
             ProductBase.on_purchased_event += on_product_purchased_listener;
             m_show_interstitial_on_screen_shop_dismiss = true;
         }

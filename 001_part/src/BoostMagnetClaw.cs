@@ -110,8 +110,7 @@ public class BoostMagnetClaw : Boost
     }
 
     /// <summary>
-    /// Events are static and are subscribed here with no matching unsubscribe, so a destroyed
-    /// instance stays referenced by ClawLogic.
+    /// Events are static; OnDestroy unsubscribes them.
     /// </summary>
     protected override void Awake()
     {
@@ -120,5 +119,12 @@ public class BoostMagnetClaw : Boost
         ClawLogic.on_grip_event += new System.Action<List<WorldObject>>(on_grip_listener);
         ClawLogic.on_grip_failed_event += new System.Action<WorldObject>(on_grip_failed_listener);
         ClawLogic.on_claw_state_change_event += new System.Action<ClawState>(on_claw_state_change_listener);
+    }
+
+    private void OnDestroy()
+    {
+        ClawLogic.on_grip_event -= on_grip_listener;
+        ClawLogic.on_grip_failed_event -= on_grip_failed_listener;
+        ClawLogic.on_claw_state_change_event -= on_claw_state_change_listener;
     }
 }

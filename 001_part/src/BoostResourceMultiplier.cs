@@ -90,9 +90,8 @@ public class BoostResourceMultiplier : Boost
         // Check for unclaimed loot...
         MonoBehaviourSingleton<WorldObjectFactory>.Instance.SpawnedObjects.ForEach(x => apply_effect_material(x));
 
-		// The material swap above still runs when the loop is already running or has nothing to
-		// animate.
-		if (m_effect_coroutine_active || m_float_interpolations.Length == 0)
+		// The material swap above still runs when the loop is already running.
+		if (m_effect_coroutine_active)
 		{
 			yield break;
 		}
@@ -106,7 +105,8 @@ public class BoostResourceMultiplier : Boost
             {
                 StartCoroutine(m_float_interpolations[i].interpolate_coroutine(m_effect_material));
             }
-            yield return StartCoroutine(m_float_interpolations[m_float_interpolations.Length - 1].interpolate_coroutine(m_effect_material));
+            // With nothing to animate the loop checks the boost each frame.
+            yield return m_float_interpolations.Length == 0 ? null : StartCoroutine(m_float_interpolations[m_float_interpolations.Length - 1].interpolate_coroutine(m_effect_material));
 
             // The active check happens only after a full cycle, so the effect may outlast the
             // boost by up to one cycle.
@@ -159,5 +159,12 @@ public class BoostResourceMultiplier : Boost
         WorldObjectFactory.on_object_spawned_event += new System.Action<WorldObject>(on_object_spawned_listener);
         WorldObjectFactory.on_objects_loaded_event += new System.Action(on_objects_loaded_listener);
         WorldObject.on_world_object_untargeted_event += new System.Action<WorldObject>(on_world_object_untargeted_listener);
+    }
+
+    private void OnDestroy()
+    {
+        WorldObjectFactory.on_object_spawned_event -= on_object_spawned_listener;
+        WorldObjectFactory.on_objects_loaded_event -= on_objects_loaded_listener;
+        WorldObject.on_world_object_untargeted_event -= on_world_object_untargeted_listener;
     }
 }

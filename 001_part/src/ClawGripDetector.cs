@@ -112,4 +112,9 @@ public class ClawGripDetector : MonoBehaviour
 
         WorldObjectFactory.on_world_object_collected_event += new Action<WorldObject>(on_world_object_collected_listener);
     }
+
+    private void OnDestroy()
+    {
+        WorldObjectFactory.on_world_object_collected_event -= on_world_object_collected_listener;
+    }
 }

@@ -116,8 +116,8 @@ public static class GameHelper
 		float time = 0f;
 		float t = 0f;
 
-		// Time advances only while the world is not paused. The last step lerps at a t below 1, so
-		// the target may stop short of end_position.
+		// Time advances only while the world is not paused. The last step lerps at t of 1 or more,
+		// so the target ends at end_position.
 		while (t < 1f)
 		{
 			if (!Main.IsWorldPaused)
@@ -126,9 +126,9 @@ public static class GameHelper
 				{
 					yield break;
 				}
-				target.localPosition = Vector3.Lerp(start_position, end_position, t);
 				time += Time.deltaTime;
 				t = time / duration;
+				target.localPosition = Vector3.Lerp(start_position, end_position, t);
 			}
 
 			yield return new WaitForEndOfFrame();

@@ -84,11 +84,13 @@ public class Mission {
 #region Save & Load
 
   /// <summary>
-  /// An empty generator id is not written; loading then returns an empty string.
+  /// An empty generator id is written as an empty string, over what an earlier mission left there.
   /// </summary>
   public void save(string save_key) {
     if (!string.IsNullOrEmpty(UniqueGeneratorID)) {
       SaveSystem.set_string(get_mission_unique_generator_id_save_key(save_key), UniqueGeneratorID);
+    } else {
+      SaveSystem.set_string(get_mission_unique_generator_id_save_key(save_key), string.Empty);
     }
 
     Objective.save(get_objectives_save_key_base(save_key));

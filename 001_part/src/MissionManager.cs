@@ -112,8 +112,8 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	}
 	/// <summary>
 	/// Only unlocked slots are written, and missions are saved under consecutive indices without
-	/// gaps, matching how load refills slots from the front. Viewed keeps the real slot index, so
-	/// after a gap the two indices can differ.
+	/// gaps, matching how load refills slots from the front. A mission's Viewed goes under its
+	/// mission index, so it stays with the mission.
 	/// </summary>
 	public void save()
 	{
@@ -127,7 +127,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 					Slots[i]. Mission.save(get_mission_save_key_base(mission_count));
 					mission_count += 1;
 				}
-				SaveSystem. set_bool(get_viewed_save_key(i), Slots[i]. Viewed);
+				SaveSystem. set_bool(get_viewed_save_key(Slots[i]. Mission != null ? mission_count - 1 : i), Slots[i]. Viewed);
 			}
 		}
 		SaveSystem.set_int(MISSION_COUNT_SAVE_KEY, mission_count);

@@ -293,10 +293,16 @@ public class SpawnLogic : MonoBehaviour
             m_capsules
         };
 
-        // These static events are never unsubscribed here, so they keep a reference to this
-        // component after it is destroyed.
+        // Unsubscribed in OnDestroy.
         Statistics.on_grab_attempts_changed_event += on_grab_attempts_changed_listener;
         IAPHelper.on_purchase_successful_event += on_purchase_successful_listener;
         GCVideoAds.on_video_completed_event += on_video_completed_listener;
+    }
+
+    private void OnDestroy()
+    {
+        Statistics.on_grab_attempts_changed_event -= on_grab_attempts_changed_listener;
+        IAPHelper.on_purchase_successful_event -= on_purchase_successful_listener;
+        GCVideoAds.on_video_completed_event -= on_video_completed_listener;
     }
 }

@@ -58,7 +58,7 @@ public static class SystemInfoHelper
 
     /// <summary>
     /// Compares part by part only as far as ver has parts, so "10" against OS "10.2" is equal and
-    /// returns true; the first differing part decides.
+    /// returns true, and "10.0" against OS "10" too; the first differing part decides.
     /// </summary>
     public static bool is_os_version_greater_or_equal_to_this_version(string ver)
     {
@@ -70,7 +70,8 @@ public static class SystemInfoHelper
         int[] numArray = new int[strArray.Length];
         for (int i = 0; i < strArray.Length; i++)
         {
-            numArray[i] = get_os_version_subset(i);
+            // A part the OS version lacks counts as 0.
+            numArray[i] = Mathf.Max(0, get_os_version_subset(i));
         }
         for (int j = 0; j < strArray.Length; j++)
         {
