@@ -66,6 +66,10 @@ public class AdTests
       Host.run(1.5f);
       Assert.IsType<PopupVideoNotReady>(Popups.get_top_popup());
       Assert.False(spinner());
+      // A video cached later is kept ready, not played on its own.
+      AdSettings.Available = true;
+      Assert.DoesNotContain("SponsorPay: StartBrandEngage", GameRun.capture(() => Host.run(20f)));
+      Assert.True(GCSponsorPay.Instance.VideoReady);
     } finally {
       AdSettings.VideoAbort = false;
       AdSettings.Available = true;
@@ -170,15 +174,24 @@ public class AdTests
     offer_wall("UI/Popups/PopupTapjoy", "on_tapjoy_click");
     Assert.Equal(coins + 30, amount(PlayerResourceType.CurrencyLimited));
 
-    // Points saved as pending before a restart cut their spend short are not granted again.
+    // Points saved as pending before a restart cut their spend short are spent but not granted again.
     TapjoyPlugin.Points = 30;
     SaveSystem.set_int("GCTapjoy::PendingTapjoyPoints", 30);
     Host.quit();
     GameRun.start(3f, fresh: false);
     coins = amount(PlayerResourceType.CurrencyLimited);
+    Assert.Equal(0, TapjoyPlugin.Points);
     TapjoyPlugin.credit_points(20);
     offer_wall("UI/Screens/ScreenMachines/WidgetOfferWall", "on_free_currency_limited_click");
     Assert.Equal(coins + 20, amount(PlayerResourceType.CurrencyLimited));
+    Assert.Equal(0, TapjoyPlugin.Points);
+
+    // A balance below the pending amount shows that spend went through: all of it is new.
+    TapjoyPlugin.Points = 20;
+    SaveSystem.set_int("GCTapjoy::PendingTapjoyPoints", 30);
+    Host.quit();
+    GameRun.start(3f, fresh: false);
+    Assert.Equal(coins + 40, amount(PlayerResourceType.CurrencyLimited));
     Assert.Equal(0, TapjoyPlugin.Points);
   }
 }

@@ -86,12 +86,12 @@ public class SocialTests
     Assert.False(Main.IsWorldPaused);
     Assert.EndsWith("/" + SocialManager.PICTURE_NAME_JACKPOT, (string)FB.Posts.Single()["picture"]);
 
-    // Logout completes; after a new login the app requests are polled again.
+    // Logout completes; after a new login the app requests are polled again at once.
     Host.send("GCFacebookManager", "logout", null);
     Host.run(0.1f);
     Assert.True(logged_out);
     Assert.Null(fb.CurrentUser);
-    Assert.Contains("FB: API GET /me/apprequests", login(121f));
+    Assert.Contains("FB: API GET /me/apprequests", login());
   }
 
   [Fact]
@@ -99,6 +99,8 @@ public class SocialTests
   {
     GCFacebookManager fb = start();
     login();
+    // A later poll returns the same request; it is not added again.
+    Assert.Contains("FB: API GET /me/apprequests", GameRun.capture(() => Host.run(121f)));
     GCFacebookRequest request = fb.Requests.Single();
     Assert.Same(fb.get_friend(KIM), request.Friend);
     Assert.Equal("Kim Local invited you to play.", request.Message);

@@ -258,9 +258,12 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
 
         StopCoroutine("load_app_requests_coroutine");
         app_requests_started = false;
+        // A new login's poll waits for the new friends list and then calls at once, as the first did.
+        requests_call_pending = false;
 
         m_current_user = null;
         m_friends.Clear();
+        FriendsLoaded = false;
         // Started by name so that login() can stop it with StopCoroutine(string), which only stops
         // coroutines started by name.
         StartCoroutine("poll_for_logout_coroutine");
@@ -744,15 +747,15 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
                
         List<Hashtable> fb_requests = decode_json_and_extract_list(result.Text);
 
-        // New requests are appended to the list and are not deduplicated. Requests already fetched
-        // stay in the list until delete_app_request removes them, so a later poll can add them
-        // again.
+        // New requests are appended to the list. Requests already fetched stay in the list until
+        // delete_app_request removes them, so one a later poll returns again is not added twice.
         if (fb_requests.Count > 0)
         {
             foreach (Hashtable request in fb_requests)
             {
                 GCFacebookRequest fb_app_request = new GCFacebookRequest(request);
-                m_unprocessed_requests.Add(fb_app_request);
+                if (!m_unprocessed_requests.Exists(r => r.RequestId == fb_app_request.RequestId))
+                    m_unprocessed_requests.Add(fb_app_request);
             }
         }
         else if (m_unprocessed_requests.Count <= 0) 

@@ -158,6 +158,8 @@ public class GCSponsorPay : MonoBehaviourSingleton<GCSponsorPay>
 	// SponsorPayPlugin.OnBrandEngageRequestErrorReceived
 	private void on_video_failed_listener(string message)
 	{
+		// A requested play that finds no video is dropped, so a video cached later does not play by itself.
+		m_play_video_immediatly = false;
 	}
 
 	// SponsorPayPlugin.OnBrandEngageResultReceived

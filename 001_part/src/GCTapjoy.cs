@@ -108,8 +108,13 @@ public class GCTapjoy : MonoBehaviourSingleton<GCTapjoy>
 
 	private void get_tap_points_succeeded_listener(int points)
 	{
-		// Points at or below the pending amount were already granted and are waiting to be spent,
-		// so they are treated as nothing new.
+		// A balance below the pending amount shows that its spend went through before pending was
+		// reset, so nothing is pending any more.
+		if (points < PendingTapjoyPoints)
+			PendingTapjoyPoints = 0;
+
+		// Points equal to the pending amount were already granted and their spend failed, so they
+		// are treated as nothing new and only spent again.
 		if (points == 0 || points <= PendingTapjoyPoints)
 		{
 			// if the user has been waiting for points from an offer and
@@ -127,6 +132,9 @@ public class GCTapjoy : MonoBehaviourSingleton<GCTapjoy>
 			{
 				GameHelper.wait_to_call(this, TapjoyPlugin.GetTapPoints, POLL_RATE[m_poll_index]);
 			}
+
+			if (points > 0)
+				TapjoyPlugin.SpendTapPoints(points);
 		}
 		else
 		{
