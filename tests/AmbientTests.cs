@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -82,5 +83,31 @@ public class AmbientTests
     swapper.perform_swap((SpriteSwapType)0);
     Assert.Equal("Second", a.sprite.name);
     Assert.Null(b.sprite);   // only as many renderers as replacements
+  }
+
+  [Fact]
+  public void flicker_drifts_each_channel_with_a_delta_above_and_below_its_base_and_rests_while_disabled()
+  {
+    GameRun.start(0f);
+    // The base is the material's starting white; blue has no delta, so it always sits at its target.
+    SceneLoader.load_text(@"{ ""objects"": [ { ""name"": ""FlickerTest"", ""components"": [ { ""type"": ""MeshEffectFlicker"", ""fields"": {
+      ""m_material"": ""TestGlow"", ""m_base_color"": [1.0, 1.0, 1.0], ""m_delta_r"": 0.2, ""m_delta_g"": 0.2, ""m_delta_b"": 0.0, ""m_dt_min"": 0.1, ""m_dt_max"": 0.4 } } ] } ] }");
+    MeshEffectFlicker flicker = GameObject.Find("FlickerTest").GetComponent<MeshEffectFlicker>();
+    Material material = (Material)typeof(MeshEffectFlicker).GetField("m_material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(flicker);
+    float min_r = 1f, max_r = 1f;
+    for (int i = 0; i < 300; i++) {
+      Host.step();
+      min_r = Mathf.Min(min_r, material.color.r);
+      max_r = Mathf.Max(max_r, material.color.r);
+    }
+    Assert.True(min_r < 0.95f && max_r > 1.05f, min_r + " " + max_r);
+
+    flicker.enabled = false;
+    Color rest = material.color;
+    Host.run(2f);
+    Assert.Equal(rest, material.color);
+    flicker.enabled = true;
+    Host.run(2f);
+    Assert.NotEqual(rest, material.color);
   }
 }

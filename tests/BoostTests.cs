@@ -242,6 +242,8 @@ public class BoostTests
     int coins = wallet.get_amount(PlayerResourceType.CurrencyLimited);
     Host.send("ProductManager/ProductCoinsOne", "finalize_purchase", null);
     Assert.Equal(coins + 500, wallet.get_amount(PlayerResourceType.CurrencyLimited));
+    // A coin capsule in the machine, whatever the spawn drew.
+    WorldObjectFactory.Instance.spawn(GameHelper.get_loot("CapsuleCoins"), SpawnSource.Tutorial, true);
     Host.trigger("WorldObjectFactory/CapsuleCoins", "AcquisitionBin");
     Assert.Equal(coins + 510, wallet.get_amount(PlayerResourceType.CurrencyLimited));
   }

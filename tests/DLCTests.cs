@@ -128,4 +128,22 @@ public class DLCTests : IDisposable
     Assert.True(popup<PopupGenericMessage>().IsShowing);
     Assert.Contains("Internet Connection Required", ((UILabel)typeof(PopupGenericMessage).GetField("m_label_message", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup<PopupGenericMessage>())).text);
   }
+
+  [Fact]
+  public void two_downloads_that_finish_before_their_loads_forward_each_load_once()
+  {
+    string source = source_dir();
+    File.WriteAllText(Path.Combine(source, BUNDLE + ".1"), "bundle");
+    File.WriteAllText(Path.Combine(source, "machine_extra.1"), "bundle");
+    start(source);
+    List<string> loaded = new List<string>();
+    DLCHelper.on_bundle_load_succeeded_event += (id, bundle) => loaded.Add(id);
+    // The machine's background download starts on the first frame; a restart asks for another bundle beside it.
+    Host.step();
+    PopupUpdateFailed.BundleID = "machine_extra";
+    popup<PopupUpdateFailed>().on_restart_click();
+    Host.run(1f);
+    loaded.Sort();
+    Assert.Equal(new[] { "machine_extra", BUNDLE }, loaded);
+  }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -156,5 +157,18 @@ public class ShopTests
     Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
     IAPManager.Instance.complete_purchase_for_test(StarterPack.Instance.Product.Offer);
     Assert.Equal(premium + 50, amount(PlayerResourceType.CurrencyPremium));
+  }
+
+  [Fact]
+  public void a_destroyed_sale_timer_stops_listening_for_sale_changes()
+  {
+    GameRun.start(1f);
+    Host.send("HUDTop", "on_add_currency_premium_click", null);
+    Host.run(0.5f);
+    Func<Delegate[]> listeners = () => ((Delegate)typeof(SaleManager).GetField("on_sale_change_event", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.GetInvocationList() ?? new Delegate[0];
+    Assert.Contains(listeners(), d => d.Target is DisplayTimer);
+    UnityEngine.Object.Destroy(GameObject.Find("UI/Screens/ScreenShop/SaleTimer"));
+    Host.run(0.1f);
+    Assert.DoesNotContain(listeners(), d => d.Target is DisplayTimer);
   }
 }

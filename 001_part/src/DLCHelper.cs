@@ -141,7 +141,10 @@ public static class DLCHelper
 
 	private static void on_bundle_download_succeeded_listener(string bundle_id)
 	{
-		// Subscribe asset loaded listeners.
+		// Subscribe asset loaded listeners; removing before adding keeps a single subscription,
+		// which stays to forward every later load.
+		DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
+		DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
 		DownloadManager.on_bundle_load_succeeded_event += on_bundle_load_succeeded_listener;
 		DownloadManager.on_bundle_load_failed_event += on_bundle_load_failed_listener;
 
@@ -175,10 +178,6 @@ public static class DLCHelper
 
 	private static void on_bundle_load_succeeded_listener(string bundle_id, AssetBundle bundle)
 	{
-		// Directly remove this listener.
-		DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
-		DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
-
 		// Forward the event.
 		if (on_bundle_load_succeeded_event != null)
 		{
@@ -188,10 +187,6 @@ public static class DLCHelper
 
 	private static void on_bundle_load_failed_listener(string bundle_id)
 	{
-		// Directly remove this listener.
-		DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
-		DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
-
 		// Forward the event.
 		if (on_bundle_load_failed_event != null)
 		{

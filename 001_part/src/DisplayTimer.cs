@@ -51,6 +51,11 @@ public class DisplayTimer : MonoBehaviour {
 		NGUITools.SetActive(m_sale_text_group, active);
 	}
 
+	void OnDestroy()
+	{
+		SaleManager.on_sale_change_event -= on_sale_change_listener;
+	}
+
     void fetch_seconds()
     {
 		m_seconds = MonoBehaviourSingleton<SaleManager>.Instance.get_sale_display_time(m_what_to_time);

@@ -23,15 +23,15 @@ public class MeshEffectFlicker : MonoBehaviour
         while (true)
         {
             // Negative channels are clamped to zero.
-            float r = Mathf.Max(0.0f, m_base_color.r + (m_delta_r * Random.Range(-1 , 1)));
-            float g = Mathf.Max(0.0f, m_base_color.g + (m_delta_g * Random.Range(-1 , 1)));
-            float b = Mathf.Max(0.0f, m_base_color.b + (m_delta_b * Random.Range(-1 , 1)));
+            float r = Mathf.Max(0.0f, m_base_color.r + (m_delta_r * Random.Range(-1f , 1f)));
+            float g = Mathf.Max(0.0f, m_base_color.g + (m_delta_g * Random.Range(-1f , 1f)));
+            float b = Mathf.Max(0.0f, m_base_color.b + (m_delta_b * Random.Range(-1f , 1f)));
 
             // The fraction of the remaining gap closed each fixed step: with t = 0.2 and a gap of
             // 0.5, one step leaves 0.4.
             float t = Random.Range(m_dt_min, m_dt_max);
-            while (Mathf.Abs(r - m_material.color.r) > TOLERANCE &&
-                   Mathf.Abs(g - m_material.color.g) > TOLERANCE &&
+            while (Mathf.Abs(r - m_material.color.r) > TOLERANCE ||
+                   Mathf.Abs(g - m_material.color.g) > TOLERANCE ||
                    Mathf.Abs(b - m_material.color.b) > TOLERANCE)
             {
                 // Alpha is not carried over; the new Color takes its default alpha.
@@ -45,5 +45,10 @@ public class MeshEffectFlicker : MonoBehaviour
     void OnEnable()
     {
         StartCoroutine(flicker_coroutine());
+    }
+
+    void OnDisable()
+    {
+        StopAllCoroutines();
     }
 }

@@ -23,7 +23,7 @@ public class TemporaryDragEffect : MonoBehaviour
     public void play(Options config)
     {
         // Cache Component references for speed
-        m_rigidbody = rigidbody;
+        m_rigidbody = GetComponent<Rigidbody>();
 
         // Start the drag sequence
         StartCoroutine(drag_coroutine(config));

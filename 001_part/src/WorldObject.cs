@@ -118,7 +118,7 @@ public class WorldObject : MonoBehaviour
         m_transform.position = data.Position;
         m_transform.rotation = Quaternion.Euler(data.Rotation);
         // Angular velocity is not restored, only linear velocity.
-        m_transform.rigidbody.velocity = data.Velocity;
+        m_rigidbody.velocity = data.Velocity;
 
         GrabsElapsed = data.GrabsElapsed;
     }

@@ -20,10 +20,6 @@ namespace UnityEngine {
       get { return m_game_object.transform; }
     }
 
-    public Rigidbody rigidbody {
-      get { return GetComponent<Rigidbody>(); }
-    }
-
     public Component GetComponent(Type type) {
       return m_game_object.GetComponent(type);
     }
