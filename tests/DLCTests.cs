@@ -17,10 +17,11 @@ public class DLCTests : IDisposable
     DeviceUtilities.NetworkSetting = DeviceUtilities.NetworkType.WIFI;
   }
 
-  // Loads the scene without running a frame: DLCHelper starts in Main.Start, once per process, so it is reset here.
+  // Loads the scene without running a frame: DLCHelper starts in Main.Start, once per process, so it and its pending loads are reset here.
   private static string start(string source, bool fresh = true)
   {
     typeof(DLCHelper).GetField("s_is_initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+    typeof(DLCHelper).GetField("s_loads_pending", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
     DLCHelper.CanUseMobileData = false;
     PopupUpdateFailed.Pending = false;
     DownloadManager.SourceDir = source;

@@ -14,6 +14,8 @@ public static class DLCHelper
 	private const string OWNED_STARRY_NILE_CHECK_SAVE_KEY = "DLCHelper::AlreadyOwnedStarryNileCheck";
 	private const string OWNED_STARRY_NILE_ATTRIBUTE = "AlreadyOwnedStarryNile";
 
+	private static int s_loads_pending;
+
 	/// <summary>
 	/// Runs once; later calls return at once. The owned-machine attribute is set even when bundles
 	/// are disabled.
@@ -141,12 +143,12 @@ public static class DLCHelper
 
 	private static void on_bundle_download_succeeded_listener(string bundle_id)
 	{
-		// Subscribe asset loaded listeners; removing before adding keeps a single subscription,
-		// which stays to forward every later load.
-		DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
-		DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
-		DownloadManager.on_bundle_load_succeeded_event += on_bundle_load_succeeded_listener;
-		DownloadManager.on_bundle_load_failed_event += on_bundle_load_failed_listener;
+		// Subscribe asset loaded listeners, once for all the loads still pending.
+		if (s_loads_pending++ == 0)
+		{
+			DownloadManager.on_bundle_load_succeeded_event += on_bundle_load_succeeded_listener;
+			DownloadManager.on_bundle_load_failed_event += on_bundle_load_failed_listener;
+		}
 
 		// Call to load the asset bundle.
 		DownloadManager.Instance.load_bundle_async(bundle_id);
@@ -178,6 +180,13 @@ public static class DLCHelper
 
 	private static void on_bundle_load_succeeded_listener(string bundle_id, AssetBundle bundle)
 	{
+		// Directly remove this listener once no load is pending.
+		if (--s_loads_pending == 0)
+		{
+			DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
+			DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
+		}
+
 		// Forward the event.
 		if (on_bundle_load_succeeded_event != null)
 		{
@@ -187,6 +196,13 @@ public static class DLCHelper
 
 	private static void on_bundle_load_failed_listener(string bundle_id)
 	{
+		// Directly remove this listener once no load is pending.
+		if (--s_loads_pending == 0)
+		{
+			DownloadManager.on_bundle_load_succeeded_event -= on_bundle_load_succeeded_listener;
+			DownloadManager.on_bundle_load_failed_event -= on_bundle_load_failed_listener;
+		}
+
 		// Forward the event.
 		if (on_bundle_load_failed_event != null)
 		{
