@@ -271,4 +271,21 @@ public class BoostTests
     Host.run(310f);
     Assert.Equal(BoostType.ResourceMultiplier, Assert.Single(raised).BoostType);
   }
+
+  [Fact]
+  public void buying_offers_without_asking_shows_the_popup_for_one_the_player_cannot_pay_and_offers_go_on()
+  {
+    GameRun.start();
+    Host.send("UI/Screens/ScreenMachines", "on_machine_click", "MachineArcade");
+    List<BoostOffer> raised = new List<BoostOffer>();
+    BoostManager.on_boost_offer_available_event += raised.Add;
+    BoostManager.Instance.try_activate_boost(BoostType.MagnetClaw, BoostActivationType.Shop, 20f);
+    Host.run(14f);
+    Host.send("UI/Popups/PopupBoostOffer", "on_suppress_click", null);
+    Assert.Equal(0, PlayerResourceManager.Instance.get_amount(PlayerResourceType.CurrencyPremium));
+
+    // The next offer, unpaid, is shown and expires; the one after it still comes.
+    Host.run(700f);
+    Assert.Equal(3, raised.Count);
+  }
 }

@@ -85,6 +85,14 @@ public class SocialTests
     Host.run(0.1f);
     Assert.False(Main.IsWorldPaused);
     Assert.EndsWith("/" + SocialManager.PICTURE_NAME_JACKPOT, (string)FB.Posts.Single()["picture"]);
+    // Offline no post can start, so play is not paused waiting for one.
+    DeviceUtilities.NetworkSetting = DeviceUtilities.NetworkType.DISCONNECTED;
+    try {
+      SocialManager.Instance.post_to_feed(SocialManager.PICTURE_NAME_JACKPOT, "Jackpot!", "I won.", FeedPostType.MachineComplete);
+      Assert.False(Main.IsWorldPaused);
+    } finally {
+      DeviceUtilities.NetworkSetting = DeviceUtilities.NetworkType.WIFI;
+    }
 
     // Logout completes; after a new login the app requests are polled again at once.
     Host.send("GCFacebookManager", "logout", null);

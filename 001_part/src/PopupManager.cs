@@ -498,7 +498,9 @@ public class PopupManager : MonoBehaviourSingleton<PopupManager>
 
 	private void on_boost_offer_viewed_listener(BoostOffer offer)
 	{
-		if (PopupBoostOffer.is_accept_suppressed())
+		// Buying without asking needs the price at hand; otherwise the popup asks, and its decline
+		// or time-out expires the offer so that the next one follows.
+		if (PopupBoostOffer.is_accept_suppressed() && MonoBehaviourSingleton<PlayerResourceManager>.Instance.has_amount(offer.Product.Price))
 		{
 			offer.accept();
 		}

@@ -87,10 +87,10 @@ public class SocialManager : MonoBehaviourSingleton<SocialManager>
 						
 	public void										post_to_feed(string picture_name, string post_name, string description, FeedPostType type)
 													{
-														// All three text fields must be non-empty; otherwise
-														// nothing is posted, play is not paused and no event
-														// is raised.
-														if(string.IsNullOrEmpty(picture_name) || string.IsNullOrEmpty(post_name) || string.IsNullOrEmpty(description))
+														// All three text fields must be non-empty and the player
+														// logged in (so not offline); otherwise nothing is posted,
+														// play is not paused and no event is raised.
+														if(string.IsNullOrEmpty(picture_name) || string.IsNullOrEmpty(post_name) || string.IsNullOrEmpty(description) || !MonoBehaviourSingleton<GCFacebookManager>.Instance.IsLoggedIn)
 														{
 															return;
 														}
