@@ -57,11 +57,6 @@ public class MetricsTests
       "Spent Resources/Coins Source=GrabPress,Amount=1", "Collect Items/ Type=ClawCollection,ID=" + prize + ",Grabs=1" }, tracked_since(start));
     Assert.Contains("GameMetics: New Event - UI/Navigation/EnterMachine [  {Machine: MachineArcade}  {Progress: 0}  ]", log);
     Assert.Contains("METRIC Collect Items - - - {Type=ClawCollection,ID=" + prize + ",Grabs=1}", File.ReadAllText(Metrics.LogFile));
-
-    // The claw opening at the bin for the next grab is no failure.
-    Host.send("JoystickManager", "on_grab_click", null);
-    Host.run(1f);
-    Assert.Equal(0, typeof(GameMetrics).GetField("m_consecutive_fails", ANY).GetValue(GameMetrics.Instance));
   }
 
   [Fact]

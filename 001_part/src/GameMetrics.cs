@@ -757,7 +757,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 
 		// Opening while the rope is not at the bin counts as a failed grab: every object held at
 		// the snapshot is reported as dropped, each with the same running failure count.
-		if(claw_state == ClawState.Opening && MonoBehaviourSingleton<Rope>.Instance.State != RopeState.WaitingAtBin)
+		if(claw_state == ClawState.Opening && MonoBehaviourSingleton<Rope>.Instance.State == RopeState.WaitingAtBin)
 		{
 			m_consecutive_fails++;
 
