@@ -46,7 +46,7 @@ public class ToastCrossPromo : ToastBase
 	public override void dismiss()
 	{
 		base.dismiss();
-		m_button.IsAvailable = false;
+		m_button.isEnabled = false;
 
 		// Clicked toasts are not counted as impressions here.
 		if (!m_on_toaster_clicked)
@@ -60,7 +60,7 @@ public class ToastCrossPromo : ToastBase
 	{
 		// The button stays disabled until the show tweens finish, so there are no clicks
 		// mid-animation.
-		m_button.IsAvailable = true;
+		m_button.isEnabled = true;
 		m_remaining_wait = ABVariables.CROSS_PROMO_TOAST_DISPLAY_DURATION.Value;
 		StartCoroutine(waiting_coroutine());
 	}
@@ -75,6 +75,6 @@ public class ToastCrossPromo : ToastBase
 	protected override void Awake()
 	{
 		base.Awake();
-		m_button.IsAvailable = false;
+		m_button.isEnabled = false;
 	}
 }

@@ -3,9 +3,4 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour {
   public bool isEnabled = true;
-
-  public bool IsAvailable {
-    get { return isEnabled; }
-    set { isEnabled = value; }
-  }
 }
