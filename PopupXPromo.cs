@@ -38,10 +38,10 @@ public class PopupXPromo : PopupBase
 	protected override void on_show_start()
 	{
 		base.on_show_start();
-		Texture temp;
-		// If the key is absent, temp is null and the image shows no texture.
-		CrossPromo.DownloadedTextures.TryGetValue("poptart", out temp);
-		m_display_image.mainTexture = temp;
+		Texture texture;
+		// If the key is absent, texture is null and the image shows no texture.
+		CrossPromo.DownloadedTextures.TryGetValue("poptart", out texture);
+		m_display_image.mainTexture = texture;
 		m_display_image.MakePixelPerfect();
 	}
 

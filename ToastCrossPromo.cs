@@ -18,10 +18,10 @@ public class ToastCrossPromo : ToastBase
 	public void show()
 	{
 		// Set Texture
-		Texture temp;
+		Texture texture;
 		// A missing texture leaves the toast image empty instead of throwing.
-		CrossPromo.DownloadedTextures.TryGetValue("toaster", out temp);
-		m_toast_image.mainTexture = temp;
+		CrossPromo.DownloadedTextures.TryGetValue("toaster", out texture);
+		m_toast_image.mainTexture = texture;
 
 		m_toast_image.MakePixelPerfect();
 		play_tweens();
