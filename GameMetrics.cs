@@ -566,10 +566,10 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		int time = (int)(m_idle_grab_counter * 10);
 		m_idle_grab_counter = 0;
 
-		Dictionary<string, string> additional_data1 = new Dictionary<string, string>();
-		additional_data1[TIME_DATA_KEY] = time.ToString();
+		Dictionary<string, string> grab_data = new Dictionary<string, string>();
+		grab_data[TIME_DATA_KEY] = time.ToString();
 
-		track_event(new MetricEventData("ActivateGrab", SUBTYPE_1_GRABBING, additional_data1));
+		track_event(new MetricEventData("ActivateGrab", SUBTYPE_1_GRABBING, grab_data));
 	}
 
 	private void on_button_shop_clicked_listener()
