@@ -538,7 +538,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 
 		// Percentage of filled prize lines, truncated: 3 of 8 filled gives 37. The total <= 0
 		// check above avoids division by zero.
-		int progress = (int)(((float)filled / (float)total) * 100);
+		int progress = (int)(((float)filled / total) * 100);
 
 		Dictionary<string, string> additional_data = new Dictionary<string, string>();
 		additional_data[MACHINE_DATA_KEY] = machine.MachineType.ToString();
