@@ -297,23 +297,23 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
             return null;
         }
 
-        GCFacebookFriend returnvalue  = new GCFacebookFriend(dict);
+        GCFacebookFriend friend  = new GCFacebookFriend(dict);
 
-        if (string.IsNullOrEmpty(returnvalue.Id))
+        if (string.IsNullOrEmpty(friend.Id))
         {
             return null;
         }
 
         // Keeps a single GCFacebookFriend object per id. A later dictionary with the same id
         // returns the instance already stored instead of replacing it.
-        if (m_friends.ContainsKey(returnvalue.Id))
+        if (m_friends.ContainsKey(friend.Id))
         {
-            return m_friends[returnvalue.Id];
+            return m_friends[friend.Id];
         }
 
-        m_friends.Add(returnvalue.Id, returnvalue);
+        m_friends.Add(friend.Id, friend);
 
-        return returnvalue;
+        return friend;
     }
 
     /// <summary>
@@ -434,30 +434,30 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         if (string.IsNullOrEmpty(json))
             return list;
 
-        Hashtable d = JSONUtility.decode_json(json) as Hashtable;
-        if (d == null)
+        Hashtable reply = JSONUtility.decode_json(json) as Hashtable;
+        if (reply == null)
             return list;
 
         // A reply that has an id is a single object, such as /me, and is returned as a one-element
         // list. List replies carry their items under "data".
-        if (d.ContainsKey(ID_KEY))
+        if (reply.ContainsKey(ID_KEY))
         {
-            list.Add(d);
+            list.Add(reply);
             return list;
         }
 
-        if (!d.ContainsKey(DATA_KEY))
+        if (!reply.ContainsKey(DATA_KEY))
         {
             return list;
         }
 
         // Anything other than an array under "data" gives an empty list, so callers only need to
         // check Count.
-        if (!(d[DATA_KEY] is ArrayList))
+        if (!(reply[DATA_KEY] is ArrayList))
         {
             return list;
         }
-        list = (d[DATA_KEY] as ArrayList).ToList<Hashtable>();
+        list = (reply[DATA_KEY] as ArrayList).ToList<Hashtable>();
 
         return list;
     }
@@ -800,33 +800,33 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         string request_id = string.Empty;
         List<string> request_recipients = new List<string>();
 
-        Hashtable cols = JSONUtility.decode_json(result.Text) as Hashtable;
+        Hashtable reply = JSONUtility.decode_json(result.Text) as Hashtable;
         // A cancelled dialog is reported as a failure with an empty message, which sets it apart
         // from the "MIssing key" failures below.
-        if (cols.ContainsKey(CANCELLED_KEY))
+        if (reply.ContainsKey(CANCELLED_KEY))
         {
             if (on_app_request_failed_event != null)
                 on_app_request_failed_event(string.Empty);
             return;
         }
 
-        if (!cols.ContainsKey(REQUEST_KEY))
+        if (!reply.ContainsKey(REQUEST_KEY))
         {
             if (on_app_request_failed_event != null)
                 on_app_request_failed_event("MIssing key");
             return;
         }
 
-        request_id = cols[REQUEST_KEY] as string;
+        request_id = reply[REQUEST_KEY] as string;
 
-        if (!cols.ContainsKey(TO_KEY))
+        if (!reply.ContainsKey(TO_KEY))
         {
             if (on_app_request_failed_event != null)
                 on_app_request_failed_event("MIssing key");
             return;
         }
 
-        foreach (string s in cols[TO_KEY] as ArrayList)
+        foreach (string s in reply[TO_KEY] as ArrayList)
         {
             request_recipients.Add(s);
             // One invite is used per recipient, e.g. 3 recipients with 10 remaining leaves 7. The
@@ -915,7 +915,7 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
     [System.Diagnostics.Conditional("UNITY_EDITOR")]
     void editor_load_uploaded_requests()
     {
-        Hashtable dict = null, temp = null;
+        Hashtable dict = null, application = null;
         dict = new Hashtable();
         dict[ID_KEY] = "1234567890";
         dict["name"] = "DalraTec";
@@ -926,32 +926,32 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         System.DateTime expiration = utc + new System.TimeSpan(1, 0, 0);
 
         dict = new Hashtable();
-		string[] temp2 = null;
-        string f = string.Empty;
+		string[] parts = null;
+        string filename = string.Empty;
         string id = string.Empty;
-        if (temp2.Length == 3)
+        if (parts.Length == 3)
         {
-            f = temp2[0] + "." + temp2[1];
-            id = temp2[2] + "_" + temp2[0];
+            filename = parts[0] + "." + parts[1];
+            id = parts[2] + "_" + parts[0];
         }
 
         dict[ID_KEY] = id;
         dict["message"] = "DalraTec has challenged you to solve thier puzzle.";
         dict["created_time"] = utc.ToString(@"yyyy-MM-dd HH:mm:ss K");
-        dict[DATA_KEY] = @"{""filename"":""" + f + @""",""expires"":""" + expiration.ToString("yyyy-MM-dd HH:mm:ss K") + @"""}";
+        dict[DATA_KEY] = @"{""filename"":""" + filename + @""",""expires"":""" + expiration.ToString("yyyy-MM-dd HH:mm:ss K") + @"""}";
 
-        temp = new Hashtable();
-        temp["name"] = "What is it? The Game";
-        temp["namespace"] = "whatisitthegame";
-        temp[ID_KEY] = "YOUR_FACEBOOK_APP_ID";
+        application = new Hashtable();
+        application["name"] = "What is it? The Game";
+        application["namespace"] = "whatisitthegame";
+        application[ID_KEY] = "YOUR_FACEBOOK_APP_ID";
 
-        dict["application"] = temp;
+        dict["application"] = application;
 
-        temp = new Hashtable();
-        temp[ID_KEY] = "1234567890";
-        temp["name"] = "DalraTec";
+        application = new Hashtable();
+        application[ID_KEY] = "1234567890";
+        application["name"] = "DalraTec";
 
-        dict["from"] = temp;
+        dict["from"] = application;
 
         GCFacebookRequest r = new GCFacebookRequest(dict);
         m_unprocessed_requests.Add(r);
