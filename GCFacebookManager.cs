@@ -457,9 +457,7 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         {
             return list;
         }
-        list = (reply[DATA_KEY] as ArrayList).ToList<Hashtable>();
-
-        return list;
+        return (reply[DATA_KEY] as ArrayList).ToList<Hashtable>();
     }
 
     void log_fb_object(Dictionary<string, object> dict)
