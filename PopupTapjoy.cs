@@ -29,7 +29,7 @@ public class PopupTapjoy : PopupBase
 
 		// A missing save date makes the difference large, so the first eligible check sets
 		// Pending.
-		TimeSpan time_difference = (DateTime.Now).Subtract(SaveSystem.get_date(TAPJOY_SALE_POPUP_SAVE_KEY));
+		TimeSpan time_difference = DateTime.Now.Subtract(SaveSystem.get_date(TAPJOY_SALE_POPUP_SAVE_KEY));
 		if (time_difference.TotalSeconds >= ABVariables.TAPJOY_SALE_POPUP_COOLDOWN.Value)
 			Pending = true;
 	}
