@@ -538,7 +538,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 
 		// Percentage of filled prize lines, truncated: 3 of 8 filled gives 37. The total <= 0
 		// check above avoids division by zero.
-		int progress = (int)(((float)filled / (float)total) * 100);
+		int progress = (int)(((float)filled / total) * 100);
 
 		Dictionary<string, string> additional_data = new Dictionary<string, string>();
 		additional_data[MACHINE_DATA_KEY] = machine.MachineType.ToString();
@@ -566,10 +566,10 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 		int time = (int)(m_idle_grab_counter * 10);
 		m_idle_grab_counter = 0;
 
-		Dictionary<string, string> additional_data1 = new Dictionary<string, string>();
-		additional_data1[TIME_DATA_KEY] = time.ToString();
+		Dictionary<string, string> grab_data = new Dictionary<string, string>();
+		grab_data[TIME_DATA_KEY] = time.ToString();
 
-		track_event(new MetricEventData("ActivateGrab", SUBTYPE_1_GRABBING, additional_data1));
+		track_event(new MetricEventData("ActivateGrab", SUBTYPE_1_GRABBING, grab_data));
 	}
 
 	private void on_button_shop_clicked_listener()
