@@ -175,7 +175,7 @@ public class PopupMissions : PopupBase
 			}
 			clean_frames++;
 		}
-		while (clean_frames < 5);
+		while (clean_frames < CLEAN_FRAME_COUNT);
 	}
 	
 	private bool is_any_widget_busy()
