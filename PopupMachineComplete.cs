@@ -30,7 +30,7 @@ public class PopupMachineComplete : PopupTimed
 	protected override void on_show_start()
 	{
 		base.on_show_start();
-		disable_input((MonoBehaviour)this);
+		disable_input(this);
 		MonoBehaviourSingleton<SoundManager>.Instance.play_sound(SoundType.JackpotWin, 0f);
 		foreach (ParticleSystem particle_system in m_particle_systems)
 		{
