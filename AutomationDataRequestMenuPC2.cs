@@ -16,14 +16,12 @@ public class AutomationDataRequestMenuPC2 : AutomationDataRequestMenu
 			{ "DoubleTapGrab", Main.DoubleClickGrab }
 		};
 
-		Dictionary<string, object> data = new Dictionary<string, object>
+		return new Dictionary<string, object>
 		{
 			{ "Settings", settings },
 			{ "FacebookConnected", GCFacebookManager.Instance.IsLoggedIn },
 			{ "GoogleConnected", GCGooglePlayGamesManager.Instance.IsLoggedIn }
 		};
-
-		return data;
 	}
 
 	protected override Dictionary<string, object> on_resources_menu()
@@ -54,7 +52,7 @@ public class AutomationDataRequestMenuPC2 : AutomationDataRequestMenu
 			{ "TotalMysteryRewardCount", Statistics.NumLootCapsuleMysteryRewardAcquired }
 		};
 
-		Dictionary<string, object> data = new Dictionary<string, object>
+		return new Dictionary<string, object>
 		{
 			{ "Coins", get_resource_data(PlayerResourceType.CurrencyLimited) },
 			{ "Gems", get_resource_data(PlayerResourceType.CurrencyPremium) },
@@ -69,8 +67,6 @@ public class AutomationDataRequestMenuPC2 : AutomationDataRequestMenu
 			{ "PrizeWheel", prize_wheel },
 			{ "Capsules", capsules }
 		};
-
-		return data;
 	}
 
 	protected override Dictionary<string, object> on_screens_menu()
@@ -102,13 +98,11 @@ public class AutomationDataRequestMenuPC2 : AutomationDataRequestMenu
 		PopupBase popup = PopupManager.Instance.get_top_popup();
 		string top_popup_type = popup == null ? string.Empty : popup.GetType().ToString();
 
-		Dictionary<string, object> data = new Dictionary<string, object>
+		return new Dictionary<string, object>
 		{
 			{ "CurrentScreen", top_screen_type },
 			{ "CurrentPopup", top_popup_type }
 		};
-
-		return data;
 	}
 
 	protected override Dictionary<string, object> on_buttons_menu()
@@ -122,12 +116,11 @@ public class AutomationDataRequestMenuPC2 : AutomationDataRequestMenu
 		int amount = PlayerResourceManager.Instance.get_amount(resource);
 		int total = Statistics.get_num_acquired(resource);
 
-		Dictionary<string, object> data = new Dictionary<string, object>
+		return new Dictionary<string, object>
 		{
 			{ "TotalCount", total },
 			{ "CurrentCount", amount }
 		};
-		return data;
 	}
 
 	private Dictionary<string, object> get_boosts_data()
