@@ -1,7 +1,7 @@
 using UnityEngine;
-using System. Collections;
-using System. Collections. Generic;
-using System. Linq;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Base for mission sources; completion count and last completion date are stored under keys
@@ -15,8 +15,8 @@ public abstract class MissionGenerator : MonoBehaviour
 	
 	public string UniqueGeneratorID { get { return m_unique_generator_id; } }
 	public abstract bool IsGeneratorActive { get; }
-	public int NumMissionsCompleted { get { return SaveSystem. get_int(get_num_mission_completed_save_key(), 0); } private set { SaveSystem. set_int(get_num_mission_completed_save_key(), value); } }
-	public System. DateTime LastMissionCompleteDate { get { return SaveSystem. get_date(get_last_mission_complete_date_save_key(), default(System. DateTime)); } private set { SaveSystem. set_date(get_last_mission_complete_date_save_key(), value); } }
+	public int NumMissionsCompleted { get { return SaveSystem.get_int(get_num_mission_completed_save_key(), 0); } private set { SaveSystem.set_int(get_num_mission_completed_save_key(), value); } }
+	public System.DateTime LastMissionCompleteDate { get { return SaveSystem.get_date(get_last_mission_complete_date_save_key(), default(System.DateTime)); } private set { SaveSystem.set_date(get_last_mission_complete_date_save_key(), value); } }
 	
 	/// <summary>
 	/// Conditional attributes strip calls to these methods unless DEBUG or UNITY_EDITOR is defined.
@@ -25,22 +25,22 @@ public abstract class MissionGenerator : MonoBehaviour
 	public void debug_skip()
 	{
 		NumMissionsCompleted = 1;
-		LastMissionCompleteDate = Main. LastConfirmedDate;
+		LastMissionCompleteDate = Main.LastConfirmedDate;
 	}
 	
 	[System.Diagnostics.Conditional("UNITY_EDITOR"), System.Diagnostics.Conditional("DEBUG")]
 	public void debug_reset_completion_data()
 	{
 		NumMissionsCompleted = 0;
-		LastMissionCompleteDate = System. DateTime. MinValue;
+		LastMissionCompleteDate = System.DateTime.MinValue;
 	}
 	
 	[System.Diagnostics.Conditional("DEBUG"), System.Diagnostics.Conditional("UNITY_EDITOR")]
 	public void debug_reset_cooldowns()
 	{
-		ObjectiveGenerators. ForEach(x =>
+		ObjectiveGenerators.ForEach(x =>
 		{
-			x.LastCompleteDate = System. DateTime. MinValue;
+			x.LastCompleteDate = System.DateTime.MinValue;
 		});
 	}
 	
@@ -67,9 +67,9 @@ public abstract class MissionGenerator : MonoBehaviour
 	/// </summary>
 	public virtual void on_setup()
 	{
-		ObjectiveGenerators = GetComponentsInChildren<ObjectiveGeneratorBaseComponent>().Select(x => x.Generator). ToList();
+		ObjectiveGenerators = GetComponentsInChildren<ObjectiveGeneratorBaseComponent>().Select(x => x.Generator).ToList();
 		var reward_generator_base_components = GetComponentsInChildren<RewardGeneratorBaseComponent>();
-		RewardGenerators = reward_generator_base_components.Select(x => x.Generator). ToList();
+		RewardGenerators = reward_generator_base_components.Select(x => x.Generator).ToList();
 		for (int i = 0; i < reward_generator_base_components.Length; ++i)
 		{
 			var mission_source = reward_generator_base_components[i] as IMissionSource;

@@ -1,7 +1,7 @@
 using UnityEngine;
-using System. Collections;
-using System. Collections. Generic;
-using System. Linq;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// A slot's mission is shown only once the player's level reaches its unlock level.
@@ -18,7 +18,7 @@ public class MissionSlot
 	/// </summary>
 	public Mission Mission { get { return m_mission; } set { m_mission = value; Viewed = false; } }
 	public int UnlockLevel { get { return m_unlock_level; } }
-	public bool IsUnlocked { get { return MonoBehaviourSingleton<Player>. Instance.Level >= UnlockLevel; } }
+	public bool IsUnlocked { get { return MonoBehaviourSingleton<Player>.Instance.Level >= UnlockLevel; } }
 }
 
 
@@ -36,7 +36,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	[SerializeField] private RepeatableMissionGenerator m_repeatable_mission_generator;
 	public RepeatableMissionGenerator RepeatableMissionGenerator { get; private set; }
 	
-	public bool SystemLocked { get { return SystemUnlockLevel > MonoBehaviourSingleton<Player>. Instance.Level; } }
+	public bool SystemLocked { get { return SystemUnlockLevel > MonoBehaviourSingleton<Player>.Instance.Level; } }
 	/// <summary>
 	/// Lowest unlock level across slots; with no slots this is int.MaxValue and the system stays
 	/// locked.
@@ -48,7 +48,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	[System.Diagnostics.Conditional("DEBUG"), System.Diagnostics.Conditional("UNITY_EDITOR")]
 	public void debug_skip_linear_missions()
 	{
-		LinearMissionGenerators. ForEach(x =>
+		LinearMissionGenerators.ForEach(x =>
 		{
 		});
 	}
@@ -56,7 +56,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	[System.Diagnostics.Conditional("DEBUG"), System.Diagnostics.Conditional("UNITY_EDITOR")]
 	public void debug_reset_linear_missions()
 	{
-		LinearMissionGenerators. ForEach(x =>
+		LinearMissionGenerators.ForEach(x =>
 		{
 		});
 	}
@@ -72,12 +72,12 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	public void on_setup()
 	{
 		LinearMissionGenerators = new List<LinearMissionGenerator>(GetComponentsInChildren<LinearMissionGenerator>());
-		LinearMissionGenerators. ForEach(x => x.on_setup());
+		LinearMissionGenerators.ForEach(x => x.on_setup());
 		
-		PriorityRepeatableMissionGenerator = m_priority_repeatable_mission_generator. GetComponent<RepeatableMissionGenerator>();
+		PriorityRepeatableMissionGenerator = m_priority_repeatable_mission_generator.GetComponent<RepeatableMissionGenerator>();
 		PriorityRepeatableMissionGenerator.on_setup();
 		
-		RepeatableMissionGenerator = m_repeatable_mission_generator. GetComponent<RepeatableMissionGenerator>();
+		RepeatableMissionGenerator = m_repeatable_mission_generator.GetComponent<RepeatableMissionGenerator>();
 		RepeatableMissionGenerator.on_setup();
 		
 		Mission.on_mission_rewards_consumed_event += on_mission_rewards_consumed_listener;
@@ -90,25 +90,25 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	/// </summary>
 	public void load()
 	{
-		var mission_count = Mathf.Clamp(SaveSystem.get_int(MISSION_COUNT_SAVE_KEY, 0), 0, Slots. Count);
-		for (int i = 0; i < Slots. Count; ++i)
+		var mission_count = Mathf.Clamp(SaveSystem.get_int(MISSION_COUNT_SAVE_KEY, 0), 0, Slots.Count);
+		for (int i = 0; i < Slots.Count; ++i)
 		{
 			if (i < mission_count)
 			{
 				var mission = new Mission(get_mission_save_key_base(i));
 				if (mission != null)
 				{
-					Slots[i]. Mission = mission;
+					Slots[i].Mission = mission;
 				}
 			}
 			// Viewed is read for every slot, even ones with no saved mission.
-			Slots[i]. Viewed = SaveSystem. get_bool(get_viewed_save_key(i), false);
+			Slots[i].Viewed = SaveSystem.get_bool(get_viewed_save_key(i), false);
 		}
 		m_had_first_cooldown = SaveSystem.get_bool(HAD_FIRST_COOLDOWN_SAVE_KEY, false);
 		
 		// Refresh is deferred, letting other systems finish loading before generators run.
-		if (!Main. IsFirstSession)
-			GameHelper. wait_to_call(this, refresh_mission_slots);
+		if (!Main.IsFirstSession)
+			GameHelper.wait_to_call(this, refresh_mission_slots);
 	}
 	/// <summary>
 	/// Only unlocked slots are written, and missions are saved under consecutive indices without
@@ -118,23 +118,23 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	public void save()
 	{
 		var mission_count = 0;
-		for (int i = 0; i < Slots. Count; ++i)
+		for (int i = 0; i < Slots.Count; ++i)
 		{
-			if (Slots[i]. IsUnlocked)
+			if (Slots[i].IsUnlocked)
 			{
-				if (Slots[i]. Mission != null)
+				if (Slots[i].Mission != null)
 				{
-					Slots[i]. Mission.save(get_mission_save_key_base(mission_count));
+					Slots[i].Mission.save(get_mission_save_key_base(mission_count));
 					mission_count += 1;
 				}
-				SaveSystem. set_bool(get_viewed_save_key(Slots[i]. Mission != null ? mission_count - 1 : i), Slots[i]. Viewed);
+				SaveSystem.set_bool(get_viewed_save_key(Slots[i].Mission != null ? mission_count - 1 : i), Slots[i].Viewed);
 			}
 		}
 		SaveSystem.set_int(MISSION_COUNT_SAVE_KEY, mission_count);
-		SaveSystem. set_bool(HAD_FIRST_COOLDOWN_SAVE_KEY, m_had_first_cooldown);
+		SaveSystem.set_bool(HAD_FIRST_COOLDOWN_SAVE_KEY, m_had_first_cooldown);
 	}
 	
-	private bool is_in_progress(string mission_generator_id) { return Slots. FirstOrDefault(x => x.Mission != null && x.Mission.UniqueGeneratorID == mission_generator_id) != null; }
+	private bool is_in_progress(string mission_generator_id) { return Slots.FirstOrDefault(x => x.Mission != null && x.Mission.UniqueGeneratorID == mission_generator_id) != null; }
 	
 	
 	/// <summary>
@@ -164,8 +164,8 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 		// A linear generator is skipped while any slot already holds a mission it produced, so one
 		// generator never occupies two slots.
 		var predicate = new System.Predicate<LinearMissionGenerator>(x => { return x.IsGeneratorActive && !is_in_progress(x.UniqueGeneratorID); });
-		var next_list = LinearMissionGenerators. FindAll(predicate);
-		if (next_list. Count > 0)
+		var next_list = LinearMissionGenerators.FindAll(predicate);
+		if (next_list.Count > 0)
 		{
 			// Lowest Priority value wins; ties are broken at random, e.g. priorities 2, 1, 1 pick
 			// one of the two with 1.
@@ -176,7 +176,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 					target_priority = next.Priority;
 			}
 			
-			LinearMissionGenerator next_selection = GameHelper. get_random_entry<LinearMissionGenerator>(next_list. FindAll(x => x.Priority == target_priority));
+			LinearMissionGenerator next_selection = GameHelper.get_random_entry<LinearMissionGenerator>(next_list.FindAll(x => x.Priority == target_priority));
 			if (next_selection != null)
 			{
 				var mission = next_selection.generate_mission();
@@ -193,13 +193,13 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	{
 		// Missions already in unlocked slots are passed on so new picks avoid duplicating or
 		// conflicting with them.
-		var ignore_list = Slots.FindAll(x => x.IsUnlocked && x.Mission != null). Select(x => x.Mission). ToList();
+		var ignore_list = Slots.FindAll(x => x.IsUnlocked && x.Mission != null).Select(x => x.Mission).ToList();
 		// The priority pool is tried first; the general pool is used only when it produces
 		// nothing.
-		var mission = PriorityRepeatableMissionGenerator. generate_mission(ignore_list);
+		var mission = PriorityRepeatableMissionGenerator.generate_mission(ignore_list);
 		if (mission == null)
 		{
-			mission = RepeatableMissionGenerator. generate_mission(ignore_list);
+			mission = RepeatableMissionGenerator.generate_mission(ignore_list);
 			if (mission == null)
 				return;
 		}
@@ -213,11 +213,11 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	/// </summary>
 	private void on_mission_rewards_consumed_listener(Mission mission)
 	{
-		var completed_slot = Slots. FirstOrDefault(x => x.Mission == mission);
+		var completed_slot = Slots.FirstOrDefault(x => x.Mission == mission);
 		if (completed_slot == null)
 			return;
 		completed_slot.Mission = null;
-		GameHelper. wait_to_call(this, refresh_mission_slots);
+		GameHelper.wait_to_call(this, refresh_mission_slots);
 	}
 	
 	private void on_player_level_increased_listener(int level)
@@ -237,8 +237,8 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	/// <summary>
 	/// Index is zero-padded to two digits, e.g. 3 gives "Mission[03]::".
 	/// </summary>
-	private string get_mission_save_key_base(int index) { return "Mission[" + index. ToString("00") + "]::"; }
-	private string get_viewed_save_key(int index) { return "MissionSlot[" + index. ToString() + "]::Viewed"; }
+	private string get_mission_save_key_base(int index) { return "Mission[" + index.ToString("00") + "]::"; }
+	private string get_viewed_save_key(int index) { return "MissionSlot[" + index.ToString() + "]::Viewed"; }
 	
 	private void Awake() { Instance = this; }
 }

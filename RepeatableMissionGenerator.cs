@@ -1,6 +1,6 @@
 using UnityEngine;
-using System. Collections;
-using System. Collections. Generic;
+using System.Collections;
+using System.Collections.Generic;
 
 public class RepeatableMissionGenerator : MissionGenerator
 {
@@ -41,21 +41,21 @@ public class RepeatableMissionGenerator : MissionGenerator
 		{
 			// Even with no pick, all cooldown counters still tick down so the pool can reopen
 			// later.
-			ObjectiveGenerators. ForEach(x => x.CooldownCounter -= 1);
+			ObjectiveGenerators.ForEach(x => x.CooldownCounter -= 1);
 			return null;
 		}
 		
-		var next_objective_generator = UtilityHelper. get_random_object(next_objective_generators);
+		var next_objective_generator = UtilityHelper.get_random_object(next_objective_generators);
 		if (next_objective_generator == null)
 			return null;
 		
-		var next_reward_generator = UtilityHelper. get_random_object(RewardGenerators);
+		var next_reward_generator = UtilityHelper.get_random_object(RewardGenerators);
 		if (next_reward_generator == null)
 			return null;
 		
 		var optional_difficulty_rating = (next_objective_generator as IDifficultyRating);
 		// Objectives without a difficulty rating scale the reward by 1.
-		var reward = next_reward_generator.generate(optional_difficulty_rating == null ? 1 : optional_difficulty_rating. DifficultyRating);
+		var reward = next_reward_generator.generate(optional_difficulty_rating == null ? 1 : optional_difficulty_rating.DifficultyRating);
 		var objective = next_objective_generator.generate();
 		
 		// The chosen generator restarts its cooldown; every other one ticks down by one.
