@@ -116,9 +116,9 @@ public class BoostMagnetClaw : Boost
     {
         base.Awake();
 
-        ClawLogic.on_grip_event += new System.Action<List<WorldObject>>(on_grip_listener);
-        ClawLogic.on_grip_failed_event += new System.Action<WorldObject>(on_grip_failed_listener);
-        ClawLogic.on_claw_state_change_event += new System.Action<ClawState>(on_claw_state_change_listener);
+        ClawLogic.on_grip_event += on_grip_listener;
+        ClawLogic.on_grip_failed_event += on_grip_failed_listener;
+        ClawLogic.on_claw_state_change_event += on_claw_state_change_listener;
     }
 
     private void OnDestroy()

@@ -67,8 +67,8 @@ public class BoostManager : MonoBehaviourSingletonVersioned<BoostManager>
         // picked up.
         Boosts = new List<Boost>(GetComponentsInChildren<Boost>());
 
-        BoostOffer.on_boost_offer_accepted_event += new Action<BoostOffer>(on_boost_offer_accepted_listener);
-        BoostOffer.on_boost_offer_expired_event += new Action<BoostOffer>(on_boost_offer_expired_listener);
+        BoostOffer.on_boost_offer_accepted_event += on_boost_offer_accepted_listener;
+        BoostOffer.on_boost_offer_expired_event += on_boost_offer_expired_listener;
         StartCoroutine(offer_coroutine(OFFER_POLL_RATE));
     }
 

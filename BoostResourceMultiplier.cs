@@ -156,9 +156,9 @@ public class BoostResourceMultiplier : Boost
     {
         base.Awake();
 
-        WorldObjectFactory.on_object_spawned_event += new System.Action<WorldObject>(on_object_spawned_listener);
-        WorldObjectFactory.on_objects_loaded_event += new System.Action(on_objects_loaded_listener);
-        WorldObject.on_world_object_untargeted_event += new System.Action<WorldObject>(on_world_object_untargeted_listener);
+        WorldObjectFactory.on_object_spawned_event += on_object_spawned_listener;
+        WorldObjectFactory.on_objects_loaded_event += on_objects_loaded_listener;
+        WorldObject.on_world_object_untargeted_event += on_world_object_untargeted_listener;
     }
 
     private void OnDestroy()

@@ -110,7 +110,7 @@ public class ClawGripDetector : MonoBehaviour
         // Radius is read once at Awake, before any code changes it, so it can be restored later.
         OriginalRadius = Radius;
 
-        WorldObjectFactory.on_world_object_collected_event += new Action<WorldObject>(on_world_object_collected_listener);
+        WorldObjectFactory.on_world_object_collected_event += on_world_object_collected_listener;
     }
 
     private void OnDestroy()
