@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -62,12 +61,12 @@ public class MissionAssistance {
     // targets.
     List<LootBase> valid_targets = new List<LootBase>(
         PrizeManager.Instance.get_current_prizes().FindAll(
-          x => { return m_loot_objective.is_target(x); }).Select(x => (LootBase)x)
+          x => { return m_loot_objective.is_target(x); })
     );
 
     valid_targets.AddRange(
         CapsuleManager.Instance.get_current_capsules().FindAll(
-          x => { return x.Utility != 0.0f && m_loot_objective.is_target(x); }).Select(x => (LootBase)x)
+          x => { return x.Utility != 0.0f && m_loot_objective.is_target(x); })
     );
 
     if (valid_targets.Count == 0) {
