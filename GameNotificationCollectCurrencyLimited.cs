@@ -1,5 +1,5 @@
 using System;
-using System. Collections;
+using System.Collections;
 
 public class GameNotificationCollectCurrencyLimited : GameNotificationBase
 {
@@ -8,6 +8,6 @@ public class GameNotificationCollectCurrencyLimited : GameNotificationBase
 	/// Scheduled only while the currency is still refilling, firing when the remaining time runs
 	/// out from now.
 	/// </summary>
-	public override bool Schedulable { get { return Main. IsLoginDateSet && !PlayerResourceCurrencyLimited.Instance.CanCollect; } }
-	public override DateTime OriginalFireTime { get { return DateTime. Now. Add(PlayerResourceCurrencyLimited.Instance.TimeRemaining); } }
+	public override bool Schedulable { get { return Main.IsLoginDateSet && !PlayerResourceCurrencyLimited.Instance.CanCollect; } }
+	public override DateTime OriginalFireTime { get { return DateTime.Now.Add(PlayerResourceCurrencyLimited.Instance.TimeRemaining); } }
 }

@@ -1,5 +1,5 @@
 using System;
-using System. Collections;
+using System.Collections;
 
 public class GameNotificationCollectLoginReward : GameNotificationBase
 {
@@ -8,6 +8,6 @@ public class GameNotificationCollectLoginReward : GameNotificationBase
 	/// Fires one day after the last check-in, and is skipped when that moment is not after the last
 	/// confirmed date.
 	/// </summary>
-	public override bool Schedulable { get { return Main.IsLoginDateSet && !MonoBehaviourSingleton<LoginRewardManager>.Instance.IsWaitingForFirstLoginReward && OriginalFireTime > Main. LastConfirmedDate; } }
-	public override DateTime OriginalFireTime { get { return MonoBehaviourSingleton<LoginRewardManager>.Instance.LastCheckInDate. AddDays(1). ToLocalTime(); } }
+	public override bool Schedulable { get { return Main.IsLoginDateSet && !MonoBehaviourSingleton<LoginRewardManager>.Instance.IsWaitingForFirstLoginReward && OriginalFireTime > Main.LastConfirmedDate; } }
+	public override DateTime OriginalFireTime { get { return MonoBehaviourSingleton<LoginRewardManager>.Instance.LastCheckInDate.AddDays(1).ToLocalTime(); } }
 }
