@@ -23,8 +23,8 @@ public static class UtilityHelper
         {
             return objects[0];
         }
-        float maxValue = float.MaxValue;
-        float num2 = 0f;
+        float min_utility = float.MaxValue;
+        float max_utility = 0f;
         for (int i = 0; i < objects.Count; i++)
         {
             // Zero-utility entries are skipped entirely and can never be chosen.
@@ -34,34 +34,34 @@ public static class UtilityHelper
             }
             // Negative utilities are clamped to 0 for the minimum but still raise nothing in the
             // maximum.
-            maxValue = Mathf.Min(Mathf.Max(objects[i].Utility, 0f), maxValue);
-            num2 = Mathf.Max(objects[i].Utility, num2);
+            min_utility = Mathf.Min(Mathf.Max(objects[i].Utility, 0f), min_utility);
+            max_utility = Mathf.Max(objects[i].Utility, max_utility);
         }
-        float num4 = maxValue + num2;
-        float num5 = 0f;
+        float min_plus_max = min_utility + max_utility;
+        float total_weight = 0f;
         for (int j = 0; j < objects.Count; j++)
         {
             if (objects[j].Utility == 0f)
             {
                 continue;
             }
-            num5 += Mathf.Max(num4 - objects[j].Utility, 0f);
+            total_weight += Mathf.Max(min_plus_max - objects[j].Utility, 0f);
         }
         // No positive total weight means nothing can be picked; default is returned.
-        if (num5 <= 0f)
+        if (total_weight <= 0f)
         {
             return default(T);
         }
-        float num7 = UnityEngine.Random.Range(0f, num5);
+        float roll = UnityEngine.Random.Range(0f, total_weight);
         for (int k = 0; k < objects.Count; k++)
         {
-            float num9 = Mathf.Max(objects[k].Utility, 0f);
-            if (num9 == 0f)
+            float utility = Mathf.Max(objects[k].Utility, 0f);
+            if (utility == 0f)
             {
                 continue;
             }
-            num7 -= num4 - num9;
-            if (num7 <= 0f)
+            roll -= min_plus_max - utility;
+            if (roll <= 0f)
             {
                 return objects[k];
             }

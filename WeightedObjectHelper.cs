@@ -25,24 +25,24 @@ public static class WeightedObjectHelper
         {
             return default(T);
         }
-        int num = 0;
+        int total_weight = 0;
         for (int i = 0; i < objects.Count; i++)
         {
-            num += Mathf.Max(objects[i].Weight, 0);
+            total_weight += Mathf.Max(objects[i].Weight, 0);
         }
-        if (num == 0)
+        if (total_weight == 0)
         {
             return default(T);
         }
-        // Integer Range excludes num, so the roll lies in [0, total) and a zero-weight entry is
+        // Integer Range excludes total_weight, so the roll lies in [0, total) and a zero-weight entry is
         // never returned.
-        int num3 = UnityEngine.Random.Range(0, num);
+        int roll = UnityEngine.Random.Range(0, total_weight);
         for (int j = 0; j < objects.Count; j++)
         {
-            num3 -= Mathf.Max(objects[j].Weight, 0);
+            roll -= Mathf.Max(objects[j].Weight, 0);
             // Strict less-than makes weights 2 and 1 map rolls 0-1 to the first and 2 to the
             // second.
-            if (num3 < 0)
+            if (roll < 0)
             {
                 return objects[j];
             }
