@@ -10,28 +10,27 @@ public static class SystemInfoHelper
     /// </summary>
     public static string get_os_version_number()
     {
-        string str = SystemInfo.operatingSystem;
+        string os_text = SystemInfo.operatingSystem;
         if (Platforms.platform == Platform.Android)
         {
-            str = str.Replace("Android OS ", string.Empty);
+            os_text = os_text.Replace("Android OS ", string.Empty);
             // Throws if no space follows the version, since IndexOf returns -1.
-            str = str.Substring(0, str.IndexOf(' '));
+            os_text = os_text.Substring(0, os_text.IndexOf(' '));
         }
-        string str2 = string.Empty;
-        char[] chArray = new char[str.Length];
+        string reversed_token = string.Empty;
         // Walks backwards collecting characters until a space, then reverses them to restore
         // order.
-        for (int i = str.Length - 1; i >= 0; i--)
+        for (int i = os_text.Length - 1; i >= 0; i--)
         {
-            if (str[i] == ' ')
+            if (os_text[i] == ' ')
             {
                 break;
             }
-            str2 = str2 + str[i].ToString();
+            reversed_token = reversed_token + os_text[i].ToString();
         }
-        chArray = str2.ToCharArray();
-        Array.Reverse(chArray);
-        return new string(chArray);
+        char[] token_chars = reversed_token.ToCharArray();
+        Array.Reverse(token_chars);
+        return new string(token_chars);
     }
 
     public static int get_os_version_subset(int set)
@@ -43,17 +42,17 @@ public static class SystemInfoHelper
         {
             return -1;
         }
-        int num2 = 0;
+        int part = 0;
         // Non-numeric parts such as "3-beta" fail to parse and count as 0.
-        int.TryParse(splitted[set], out num2);
-        return num2;
+        int.TryParse(splitted[set], out part);
+        return part;
     }
 
     public static int get_number_of_os_version_sets()
     {
         string number_string = get_os_version_number();
-        string[] strArray = number_string.Split(new char[] { '.' });
-        return strArray.Length;
+        string[] parts = number_string.Split(new char[] { '.' });
+        return parts.Length;
     }
 
     /// <summary>
@@ -66,22 +65,22 @@ public static class SystemInfoHelper
         {
             return false;
         }
-        string[] strArray = ver.Split(new char[] { '.' });
-        int[] numArray = new int[strArray.Length];
-        for (int i = 0; i < strArray.Length; i++)
+        string[] ver_parts = ver.Split(new char[] { '.' });
+        int[] os_parts = new int[ver_parts.Length];
+        for (int i = 0; i < ver_parts.Length; i++)
         {
             // A part the OS version lacks counts as 0.
-            numArray[i] = Mathf.Max(0, get_os_version_subset(i));
+            os_parts[i] = Mathf.Max(0, get_os_version_subset(i));
         }
-        for (int j = 0; j < strArray.Length; j++)
+        for (int j = 0; j < ver_parts.Length; j++)
         {
-            int result = 0;
-            int.TryParse(strArray[j], out result);
-            if (numArray[j] < result)
+            int ver_part = 0;
+            int.TryParse(ver_parts[j], out ver_part);
+            if (os_parts[j] < ver_part)
             {
                 return false;
             }
-            if (numArray[j] > result)
+            if (os_parts[j] > ver_part)
             {
                 return true;
             }
