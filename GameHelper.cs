@@ -11,7 +11,7 @@ public static class GameHelper
 	/// </summary>
 	public static WorldObject calculate_closest_collision(Collider origin, List<WorldObject> list, float max_distance)
 	{
-		float distance = Mathf.Infinity;
+		float closest_distance = Mathf.Infinity;
 		WorldObject closest_object = null;
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -20,15 +20,15 @@ public static class GameHelper
 				continue;
 			}
 
-			float test = Vector3.Distance(list[i].Collider.bounds.center, origin.bounds.center);
-			if (test > max_distance)
+			float object_distance = Vector3.Distance(list[i].Collider.bounds.center, origin.bounds.center);
+			if (object_distance > max_distance)
 			{
 				continue;
 			}
 
-			if (test < distance)
+			if (object_distance < closest_distance)
 			{
-				distance = test;
+				closest_distance = object_distance;
 				closest_object = list[i];
 			}
 		}
@@ -49,8 +49,8 @@ public static class GameHelper
 				continue;
 			}
 
-			float test = Vector3.Distance(list[i].Collider.bounds.center, origin.bounds.center);
-			if (test >= max_distance)
+			float object_distance = Vector3.Distance(list[i].Collider.bounds.center, origin.bounds.center);
+			if (object_distance >= max_distance)
 			{
 				continue;
 			}
