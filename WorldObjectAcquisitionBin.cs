@@ -14,8 +14,7 @@ public class WorldObjectAcquisitionBin : MonoBehaviour
         if (world_object != null)
         {
             // Acquire the object
-            WorldObjectFactory worldObjectFactory = MonoBehaviourSingleton<WorldObjectFactory>.Instance;
-            worldObjectFactory.acquire(world_object);
+            MonoBehaviourSingleton<WorldObjectFactory>.Instance.acquire(world_object);
         }
     }
 }
