@@ -11,11 +11,11 @@ public class MeshEffectFlicker : MonoBehaviour
 
     [SerializeField] private Material m_material;
     [SerializeField] private Color m_base_color;
-    [SerializeField , Range(0, 1)] private float m_delta_r;
+    [SerializeField, Range(0, 1)] private float m_delta_r;
     [Range(0, 1), SerializeField] private float m_delta_b;
-    [SerializeField , Range(0, 1)] private float m_delta_g;
-    [SerializeField , Range(0, 1)] private float m_dt_min;
-    [SerializeField , Range(0, 1)] private float m_dt_max;
+    [SerializeField, Range(0, 1)] private float m_delta_g;
+    [SerializeField, Range(0, 1)] private float m_dt_min;
+    [SerializeField, Range(0, 1)] private float m_dt_max;
 
 
     IEnumerator flicker_coroutine()
@@ -23,9 +23,9 @@ public class MeshEffectFlicker : MonoBehaviour
         while (true)
         {
             // Negative channels are clamped to zero.
-            float r = Mathf.Max(0.0f, m_base_color.r + (m_delta_r * Random.Range(-1f , 1f)));
-            float g = Mathf.Max(0.0f, m_base_color.g + (m_delta_g * Random.Range(-1f , 1f)));
-            float b = Mathf.Max(0.0f, m_base_color.b + (m_delta_b * Random.Range(-1f , 1f)));
+            float r = Mathf.Max(0.0f, m_base_color.r + (m_delta_r * Random.Range(-1f, 1f)));
+            float g = Mathf.Max(0.0f, m_base_color.g + (m_delta_g * Random.Range(-1f, 1f)));
+            float b = Mathf.Max(0.0f, m_base_color.b + (m_delta_b * Random.Range(-1f, 1f)));
 
             // The fraction of the remaining gap closed each fixed step: with t = 0.2 and a gap of
             // 0.5, one step leaves 0.4.

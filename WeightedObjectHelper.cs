@@ -50,6 +50,6 @@ public static class WeightedObjectHelper
         return default(T);
     }
 
-    public static T get_random_weighted_entry<T>(this IList<T> source) where T : IWeightedObject=>
+    public static T get_random_weighted_entry<T>(this IList<T> source) where T : IWeightedObject =>
         get_random_object<T>(source);
 }
