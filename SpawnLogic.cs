@@ -96,7 +96,7 @@ public class SpawnLogic : MonoBehaviour
 
     private Category[] m_main_categories;
 
-    public int GrabsUntilCapsuleMysterReward
+    public int GrabsUntilCapsuleMysteryReward
     {
         get
         {
@@ -223,7 +223,7 @@ public class SpawnLogic : MonoBehaviour
         }
 
         // Only spawn a mystery reward capsule if the grab count since last spawn has been reached
-        if (GrabsUntilCapsuleMysterReward > 0)
+        if (GrabsUntilCapsuleMysteryReward > 0)
         {
             return false;
         }
@@ -241,19 +241,19 @@ public class SpawnLogic : MonoBehaviour
     {
         // Each declined video adds a decline step, so declining pushes the next reward further
         // out.
-        GrabsUntilCapsuleMysterReward = m_capsule_mystery_reward_grabs_default + (m_capsule_mystery_reward_grabs_decline_step * LootCapsuleMysteryReward.NumDeclineVideo);
+        GrabsUntilCapsuleMysteryReward = m_capsule_mystery_reward_grabs_default + (m_capsule_mystery_reward_grabs_decline_step * LootCapsuleMysteryReward.NumDeclineVideo);
         // Applies a random fraction of up to plus or minus the variance; with 20 grabs and
         // variance 0.25 the result lands in 15..25 after truncation.
-        GrabsUntilCapsuleMysterReward += (int)(GrabsUntilCapsuleMysterReward * UnityEngine.Random.Range(-m_capsule_mystery_reward_grab_variance, m_capsule_mystery_reward_grab_variance));
+        GrabsUntilCapsuleMysteryReward += (int)(GrabsUntilCapsuleMysteryReward * UnityEngine.Random.Range(-m_capsule_mystery_reward_grab_variance, m_capsule_mystery_reward_grab_variance));
         // The clamp runs before the unlock padding, so the final value can exceed the max.
-        GrabsUntilCapsuleMysterReward = Mathf.Clamp(GrabsUntilCapsuleMysterReward, m_capsule_mystery_reward_grabs_min, m_capsule_mystery_reward_grabs_max);
+        GrabsUntilCapsuleMysteryReward = Mathf.Clamp(GrabsUntilCapsuleMysteryReward, m_capsule_mystery_reward_grabs_min, m_capsule_mystery_reward_grabs_max);
 
         // Find returns null if no MysteryReward lock is configured, which makes the next line
         // throw.
         CapsuleLock capsule_lock = System.Array.Find(MonoBehaviourSingleton<CapsuleManager>.Instance.CapsuleLocks, x => x.CapsuleType == CapsuleType.MysteryReward);
         // Adds the grabs still needed to unlock the type, so the countdown starts only after the
         // unlock.
-        GrabsUntilCapsuleMysterReward += Mathf.Max(0, capsule_lock.UnlockGrabs - Statistics.NumGrabAttempts);
+        GrabsUntilCapsuleMysteryReward += Mathf.Max(0, capsule_lock.UnlockGrabs - Statistics.NumGrabAttempts);
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ public class SpawnLogic : MonoBehaviour
     private void on_grab_attempts_changed_listener(int delta)
     {
         // Floored at zero so extra grabs never leave the counter negative.
-        GrabsUntilCapsuleMysterReward = Mathf.Max(0, GrabsUntilCapsuleMysterReward - delta);
+        GrabsUntilCapsuleMysteryReward = Mathf.Max(0, GrabsUntilCapsuleMysteryReward - delta);
     }
 
     /// <summary>

@@ -125,17 +125,17 @@ public class MachineTests
     }
 
     // The countdown starts once the mystery capsule unlocks at 15 grabs.
-    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysterReward, 30, 40);
-    grab(spawn_logic.GrabsUntilCapsuleMysterReward - 1);
-    Assert.Equal(1, spawn_logic.GrabsUntilCapsuleMysterReward);
+    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysteryReward, 30, 40);
+    grab(spawn_logic.GrabsUntilCapsuleMysteryReward - 1);
+    Assert.Equal(1, spawn_logic.GrabsUntilCapsuleMysteryReward);
     Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
     grab(1);
     Assert.IsType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
-    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysterReward, 15, 25);
+    Assert.InRange(spawn_logic.GrabsUntilCapsuleMysteryReward, 15, 25);
 
     // None while one is in the machine.
     factory.spawn(CapsuleManager.Instance.get_capsule("CapsuleMysteryReward"), SpawnSource.Normal, true);
-    grab(spawn_logic.GrabsUntilCapsuleMysterReward);
+    grab(spawn_logic.GrabsUntilCapsuleMysteryReward);
     Assert.IsNotType<LootCapsuleMysteryReward>(spawn_logic.get_random_capsule());
 
     // Its acquisition draws a reward and queues the popup; a decline is counted.
