@@ -913,7 +913,7 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
     [System.Diagnostics.Conditional("UNITY_EDITOR")]
     void editor_load_uploaded_requests()
     {
-        Hashtable dict = null, application = null;
+        Hashtable dict = null, temp = null;
         dict = new Hashtable();
         dict[ID_KEY] = "1234567890";
         dict["name"] = "DalraTec";
@@ -938,18 +938,18 @@ public class GCFacebookManager : MonoBehaviourSingleton<GCFacebookManager>
         dict["created_time"] = utc.ToString(@"yyyy-MM-dd HH:mm:ss K");
         dict[DATA_KEY] = @"{""filename"":""" + filename + @""",""expires"":""" + expiration.ToString("yyyy-MM-dd HH:mm:ss K") + @"""}";
 
-        application = new Hashtable();
-        application["name"] = "What is it? The Game";
-        application["namespace"] = "whatisitthegame";
-        application[ID_KEY] = "YOUR_FACEBOOK_APP_ID";
+        temp = new Hashtable();
+        temp["name"] = "What is it? The Game";
+        temp["namespace"] = "whatisitthegame";
+        temp[ID_KEY] = "YOUR_FACEBOOK_APP_ID";
 
-        dict["application"] = application;
+        dict["application"] = temp;
 
-        application = new Hashtable();
-        application[ID_KEY] = "1234567890";
-        application["name"] = "DalraTec";
+        temp = new Hashtable();
+        temp[ID_KEY] = "1234567890";
+        temp["name"] = "DalraTec";
 
-        dict["from"] = application;
+        dict["from"] = temp;
 
         GCFacebookRequest r = new GCFacebookRequest(dict);
         m_unprocessed_requests.Add(r);

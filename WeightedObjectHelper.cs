@@ -34,7 +34,7 @@ public static class WeightedObjectHelper
         {
             return default(T);
         }
-        // Integer Range excludes total_weight, so the roll lies in [0, total) and a zero-weight entry is
+        // Integer Range excludes the total, so the roll lies in [0, total) and a zero-weight entry is
         // never returned.
         int roll = UnityEngine.Random.Range(0, total_weight);
         for (int j = 0; j < objects.Count; j++)
